@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class ReviewPopup : MonoBehaviour
+{
+    public void OnClickNoBtn()
+    {
+        // Marks review as handled so the prompt is not offered again.
+        GameManager.instance_.PlayerData.isReview_ = true;
+        this.gameObject.SetActive(false);
+    }
+
+    public void OnClickLaterBtn()
+    {
+        // Only a GameManager field, not saved player data.
+        GameManager.instance_.reviewLater_ = true;
+        this.gameObject.SetActive(false);
+    }
+
+    public void OnClickReview()
+    {
+        this.gameObject.SetActive(false);
+        GameManager.instance_.PlayerData.isReview_ = true;
+        Application.OpenURL("market://details?id=com.obberex.glowwheels");
+    }
+}

@@ -1,0 +1,10 @@
+namespace UnityEngine.UI.Extensions.Examples
+{
+    /// <summary>
+    /// Plain class, not a MonoBehaviour, so it is created with new.
+    /// </summary>
+    public class Example01CellDto
+    {
+        public string Message;
+    }
+}
