@@ -95,6 +95,7 @@ public class CarInfomation : MonoBehaviour
                 GameManager.instance_.PlayerData.currentPoint_ -= carPrice;
                 GameManager.instance_.SavePlayerData(false);
                 SetCarInformation();
+                GameUIManager.instance_.UpdateLoobyUI();
 
                 if (TORREREN_Helper.Instance.isLoginGPGS_AGC)
                 {

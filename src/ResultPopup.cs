@@ -43,9 +43,6 @@ public class ResultPopup : MonoBehaviour
 
         TORREREN_Helper.Instance.FA_LogEvent("Play_Music_Count", "Last_Stage", TerrainManager.instance_.MusicCount);
 
-        //Score
-        TORREREN_Helper.Instance.FA_LogEvent("Score", "Score_", score_);
-
         int combo = GameUIManager.instance_.MaxComboCount;
         int boost = GameUIManager.instance_.GetObjectCount;
         int distance = (int)TerrainManager.instance_.CurrentDistance;
@@ -55,6 +52,9 @@ public class ResultPopup : MonoBehaviour
         score_ = boost + (combo * (distance / 100));
         // Adds the car bonus percent, truncated: 27 with 10 percent adds 2, giving 29.
         score_ += (int)(score_ * (double.Parse(GameManager.instance_.GetSelectCarData.cAddScore) / 100f));
+
+        //Score
+        TORREREN_Helper.Instance.FA_LogEvent("Score", "Score_", score_);
 
         bool bestScoreOn = false;
         

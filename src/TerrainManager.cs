@@ -186,7 +186,7 @@ public class TerrainManager : MonoBehaviour
 
         musicCnt_++;
 
-        if(musicCnt_ > 1)
+        if(musicCnt_ > 2)
         {
             crashObjectDouble_ = true;
         }

@@ -85,7 +85,9 @@ namespace Start
             var gm = new GameObject("GameManager").AddComponent<GameManager>();
             Set(gm, "mainCamera", cam.AddComponent<Camera>());
             Set(gm, "cameraAnimator_", camAnim);
-            Set(gm, "bloomEffect_", cam.AddComponent<BloomOptimized>());
+            var bloom = cam.AddComponent<BloomOptimized>();
+            bloom.intensity = 0.3f;
+            Set(gm, "bloomEffect_", bloom);
             Fill(gm);
             // The car's node sits 4 ahead (TerrainManager and the notes count from it).
             Get<GameObject>(gm, "CharacterNode").transform.localPosition = new Vector3(0f, 0f, 4f);
@@ -138,7 +140,10 @@ namespace Start
 
             // Parts other code calls, here to be clicked.
             Fill(new GameObject("SubmarineDistance").AddComponent<SubmarineDistance>());
-            new GameObject("BulletObj").AddComponent<BulletObj>();
+            // Set up as its pool would (InitBullet), but left on so that FireBullet can be clicked.
+            var bullet = new GameObject("BulletObj").AddComponent<BulletObj>();
+            bullet.InitBullet();
+            bullet.gameObject.SetActive(true);
         }
 
         // ---- prefabs (built in asset mode on first load)

@@ -144,23 +144,38 @@ namespace Start
             return Convert.ChangeType(s, t, Inv);
         }
 
-        // Active texts, active panels (names ending in Popup, Panel, Group, Top, Info, UI, Intro,
-        // with a fading group's alpha), the music, the car and what lies up to 40 ahead of it.
+        // Active texts, the UI's active panels (names ending in Popup, Panel, Group, Top, Info, UI,
+        // Intro, Obj, Object, Start or Effect; a fading group's alpha), the loading screen, the
+        // music, the car and what lies up to 40 ahead of it.
         static void Show(TextWriter o)
         {
-            List<GameObject> live = Host.AllObjects.Where(g => g.activeInHierarchy).ToList();
-            foreach (GameObject g in live)
+            var live = new List<GameObject>();
+            void Walk(Transform t, bool ui)
             {
+                GameObject g = t.gameObject;
+                if (!g.activeSelf)
+                {
+                    return;
+                }
+                live.Add(g);
                 Text text = g.GetComponent<Text>();
                 CanvasGroup fade = g.GetComponent<CanvasGroup>();
                 if (text != null && text.text != "")
                 {
                     o.WriteLine(Host.PathOf(g) + ": " + text.text);
                 }
-                else if (Regex.IsMatch(g.name, @"(Popup|Panel|Group|Top|Info|UI|Intro)\d*$"))
+                else if (ui && Regex.IsMatch(g.name, @"(Popup|Panel|Group|Top|Info|UI|Intro|Obj|Object|Start|Effect)\d*$"))
                 {
                     o.WriteLine("[" + Host.PathOf(g) + "]" + (fade != null ? " alpha " + Format(fade.alpha) : ""));
                 }
+                for (int i = 0; i < t.childCount; i++)
+                {
+                    Walk(t.GetChild(i), ui);
+                }
+            }
+            foreach (GameObject root in Host.AllObjects.Where(g => g.transform.parent == null))
+            {
+                Walk(root.transform, root.GetComponent<LogoManager>() != null || root.GetComponent<GameUIManager>() != null || root.GetComponent<LoadingManager>() != null);
             }
             AudioSource music = SoundManager.s_Inst != null ? SoundManager.s_Inst._CamAudio : null;
             if (music != null && music.isPlaying)
@@ -195,7 +210,8 @@ namespace Start
             }
             Transform t = g.transform;
             o.WriteLine(Host.PathOf(g) + ": active " + g.activeSelf + " (in hierarchy " + g.activeInHierarchy + "), tag " + g.tag);
-            o.WriteLine("  position " + t.position + " local " + t.localPosition + " rotation " + t.eulerAngles + " scale " + t.localScale);
+            o.WriteLine("  position " + t.position + " local " + t.localPosition + " rotation " + t.eulerAngles + " scale " + t.localScale
+                + (t is RectTransform r ? " size " + r.sizeDelta : ""));
             foreach (Component c in g.GetComponents<Component>().Where(c => !(c is Transform)))
             {
                 o.WriteLine("  " + c.GetType().Name + ": " + string.Join(", ", Members(c)));

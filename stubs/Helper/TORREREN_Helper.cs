@@ -185,7 +185,7 @@ public class TORREREN_Helper : MonoBehaviour
     // Store: nothing is ever paid here.
     public void IAP_PurchaseItem(string itemId, Action<bool, Dictionary<string, object>> done)
     {
-        Log("IAP_PurchaseItem", itemId);
+        Log("IAP_PurchaseItem", itemId, "-> unpaid");
         done(false, null);
     }
 
@@ -246,7 +246,7 @@ public class TORREREN_Helper : MonoBehaviour
             case JsonValueKind.String:
                 return e.GetString();
             case JsonValueKind.Number:
-                return e.TryGetInt64(out long l) ? l : e.GetDouble();
+                return e.TryGetInt64(out long l) ? (object)l : e.GetDouble();
             case JsonValueKind.True:
             case JsonValueKind.False:
                 return e.GetBoolean();
