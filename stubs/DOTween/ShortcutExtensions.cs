@@ -1,4 +1,5 @@
 // Stand-in for DOTween's Transform shortcuts (DG.Tweening.ShortcutExtensions).
+using System;
 using UnityEngine;
 
 namespace DG.Tweening
@@ -12,32 +13,17 @@ namespace DG.Tweening
 
         public static Tweener DOMoveX(this Transform tr, float endValue, float duration)
         {
-            return new Tweener(() => new Vector3(tr.position.x, 0f, 0f), v =>
-            {
-                Vector3 p = tr.position;
-                p.x = v.x;
-                tr.position = p;
-            }, new Vector3(endValue, 0f, 0f), duration, tr);
+            return Axis(tr, () => tr.position.x, x => tr.position = new Vector3(x, tr.position.y, tr.position.z), endValue, duration);
         }
 
         public static Tweener DOMoveY(this Transform tr, float endValue, float duration)
         {
-            return new Tweener(() => new Vector3(tr.position.y, 0f, 0f), v =>
-            {
-                Vector3 p = tr.position;
-                p.y = v.x;
-                tr.position = p;
-            }, new Vector3(endValue, 0f, 0f), duration, tr);
+            return Axis(tr, () => tr.position.y, y => tr.position = new Vector3(tr.position.x, y, tr.position.z), endValue, duration);
         }
 
         public static Tweener DOLocalMoveX(this Transform tr, float endValue, float duration)
         {
-            return new Tweener(() => new Vector3(tr.localPosition.x, 0f, 0f), v =>
-            {
-                Vector3 p = tr.localPosition;
-                p.x = v.x;
-                tr.localPosition = p;
-            }, new Vector3(endValue, 0f, 0f), duration, tr);
+            return Axis(tr, () => tr.localPosition.x, x => tr.localPosition = new Vector3(x, tr.localPosition.y, tr.localPosition.z), endValue, duration);
         }
 
         // Euler angles, interpolated as plain numbers.
@@ -48,12 +34,13 @@ namespace DG.Tweening
 
         public static Tweener DOScaleY(this Transform tr, float endValue, float duration)
         {
-            return new Tweener(() => new Vector3(tr.localScale.y, 0f, 0f), v =>
-            {
-                Vector3 s = tr.localScale;
-                s.y = v.x;
-                tr.localScale = s;
-            }, new Vector3(endValue, 0f, 0f), duration, tr);
+            return Axis(tr, () => tr.localScale.y, y => tr.localScale = new Vector3(tr.localScale.x, y, tr.localScale.z), endValue, duration);
+        }
+
+        // One axis, tweened as the x of a vector.
+        static Tweener Axis(Transform tr, Func<float> get, Action<float> set, float endValue, float duration)
+        {
+            return new Tweener(() => new Vector3(get(), 0f, 0f), v => set(v.x), new Vector3(endValue, 0f, 0f), duration, tr);
         }
     }
 }
