@@ -329,6 +329,7 @@ public class GameUIManager : MonoBehaviour
     /// </summary>
     public void AllClosePopup()
     {
+        eCurrentPopup_ = POPUP.NONE;
         popupBack_.SetActive(false);
         resultPopup_.gameObject.SetActive(false);
         settingPopup_.gameObject.SetActive(false);

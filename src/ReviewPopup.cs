@@ -6,6 +6,7 @@ public class ReviewPopup : MonoBehaviour
     {
         // Marks review as handled so the prompt is not offered again.
         GameManager.instance_.PlayerData.isReview_ = true;
+        GameManager.instance_.SavePlayerData(false);
         this.gameObject.SetActive(false);
     }
 
@@ -20,6 +21,7 @@ public class ReviewPopup : MonoBehaviour
     {
         this.gameObject.SetActive(false);
         GameManager.instance_.PlayerData.isReview_ = true;
+        GameManager.instance_.SavePlayerData(false);
         Application.OpenURL("market://details?id=com.obberex.glowwheels");
     }
 }
