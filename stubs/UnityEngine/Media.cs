@@ -72,6 +72,8 @@ namespace UnityEngine
 
         void Begin(string key)
         {
+            // A new state leaves the old clip: its events still pending never fire.
+            Engine.timed.RemoveAll(t => t.owner == this);
             lastState = key;
             foreach (AnimEvent e in events.FindAll(e => e.key == key))
             {
