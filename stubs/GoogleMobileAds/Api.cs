@@ -28,7 +28,6 @@ namespace GoogleMobileAds.Api
 
     public class AdFailedToLoadEventArgs : EventArgs
     {
-        public string Message { get; set; }
     }
 
     public class CustomNativeEventArgs : EventArgs
@@ -40,16 +39,8 @@ namespace GoogleMobileAds.Api.Mediation.Vungle
 {
     public class VungleRewardedVideoMediationExtras
     {
-        public string[] Placements { get; private set; } = new string[0];
-
         public void SetAllPlacements(string[] placements)
         {
-            Placements = placements;
-        }
-
-        public override string ToString()
-        {
-            return "Vungle[" + string.Join(",", Placements) + "]";
         }
     }
 }

@@ -1,8 +1,7 @@
 // Stand-in for the Google Play Games plugin types that the Java-wrapper interfaces in src/Com name
-// (Status, PendingResult<R>, GoogleApiClient) and the plugin namespaces they import. Nothing calls
-// them here. Stats_LoadPlayerStatsResultObject must implement src's Result, so it is in src/Com.
-using GooglePlayGames.BasicApi;
-
+// (Status, PendingResult<R>, GoogleApiClient) and the plugin namespaces they import (BasicApi is
+// only named by a using directive). Nothing calls them here. Stats_LoadPlayerStatsResultObject must
+// implement src's Result, so it is in src/Com.
 namespace GooglePlayGames.BasicApi
 {
     public enum CommonStatusCodes
@@ -16,17 +15,6 @@ namespace GooglePlayGames.OurUtils
 {
     public class Status
     {
-        public CommonStatusCodes StatusCode { get; }
-
-        public Status(CommonStatusCodes statusCode)
-        {
-            StatusCode = statusCode;
-        }
-
-        public bool isSuccess()
-        {
-            return StatusCode == CommonStatusCodes.Success;
-        }
     }
 }
 
@@ -36,20 +24,9 @@ namespace Com.Google.Android.Gms.Common.Api
     {
     }
 
-    // A result that is already there. (Result and ResultCallback<R> are the project's own, in
-    // src/Com, which this library cannot see.)
+    // (Result and ResultCallback<R> are the project's own, in src/Com, which this library cannot
+    // see.)
     public class PendingResult<R>
     {
-        readonly R result;
-
-        public PendingResult(R result)
-        {
-            this.result = result;
-        }
-
-        public R getResult()
-        {
-            return result;
-        }
     }
 }

@@ -34,17 +34,11 @@ namespace UnityEngine.UI.Extensions
         public float CutOff;
     }
 
-    // CooldownTimeElapsed runs up from 0 to CooldownTimeout while the component is active;
-    // ButtonClicked starts it again.
+    // CooldownTimeElapsed runs up from 0 to CooldownTimeout while the component is active.
     public class CooldownButton : MonoBehaviour
     {
         public float CooldownTimeout;
         public float CooldownTimeElapsed;
-
-        public void ButtonClicked()
-        {
-            CooldownTimeElapsed = 0f;
-        }
 
         void Update()
         {

@@ -13,7 +13,6 @@ namespace UnityEngine
     {
         public static float time { get { return (float)Engine.Now; } }
         public static float deltaTime { get { return Engine.Dt; } }
-        public static float fixedDeltaTime { get { return Engine.Dt; } }
         public static float realtimeSinceStartup { get { return (float)Engine.Now; } }
     }
 
@@ -73,7 +72,6 @@ namespace UnityEngine
 
         public static bool multiTouchEnabled { get; set; } = true;
         public static Touch[] touches { get { return (Touch[])touches_.Clone(); } }
-        public static int touchCount { get { return touches_.Length; } }
         public static Vector3 mousePosition { get { return mouse; } }
         public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
         public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }

@@ -65,15 +65,6 @@ namespace UnityEngine
             Engine.Attach(this, transform);
         }
 
-        // typeof(RectTransform) among the types gives the object a RectTransform.
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
-        }
-
         public Transform transform { get; internal set; }
         public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return active_; } }
@@ -121,11 +112,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return go_.GetComponent<T>(); }
         public T[] GetComponents<T>() { return go_.GetComponents<T>(); }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            go_.SendMessage(methodName, value, options);
-        }
     }
 
     public class Behaviour : Component

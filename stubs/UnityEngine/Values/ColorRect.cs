@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's value types Color (r, g, b, a floats 0..1) and Rect
-// (x, y, width, height with derived min, max, centre and size).
+// (x, y, width, height with derived min, centre and size).
 using System;
 
 namespace UnityEngine
@@ -23,8 +23,6 @@ namespace UnityEngine
         public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 
         public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
-        public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
-        public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
         public static bool operator ==(Color x, Color y)
         {
@@ -57,8 +55,6 @@ namespace UnityEngine
 
         public float xMin { get { return x; } }
         public float yMin { get { return y; } }
-        public float xMax { get { return x + width; } }
-        public float yMax { get { return y + height; } }
         public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
         public Vector2 size { get { return new Vector2(width, height); } }
     }

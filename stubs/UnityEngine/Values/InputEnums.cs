@@ -16,9 +16,7 @@ namespace UnityEngine
     // Settable so the host can build the touches it feeds to Input.
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
     }
 
