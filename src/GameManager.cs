@@ -308,6 +308,7 @@ public class GameManager : MonoBehaviour
 			case GAME_STATE.START:
 				playStartTime_ = Time.time;
 				cameraAnimator_.SetTrigger("GoGame");
+                charObj_.SetHP();
                 GameUIManager.instance_.GameUI();
                 charObj_.CarTrail(true);
                 GOS_Helper.Instance.FA_LogEvent("Game_Start", "GameStart", DefineCarSelect());

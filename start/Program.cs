@@ -7,8 +7,16 @@ namespace Start
 {
     public static class Program
     {
+        const string Usage = "usage: dotnet run --project start [-- Logo|Samples]";
+
         public static void Main(string[] args)
         {
+            // Running is reached only through the title, past its consent.
+            if (args.Length > 0 && args[0] != "Logo" && args[0] != "Samples")
+            {
+                Console.WriteLine(Usage);
+                return;
+            }
             Host.Reset();
             Scenes.Register();
             Host.LoadScene(args.Length > 0 ? args[0] : "Logo");

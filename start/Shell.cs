@@ -16,7 +16,7 @@ namespace Start
 {
     public static class Shell
     {
-        public const string Usage = "usage: wait S | click Type.Method [args] | key NAME | swipe left|right | mouse X Y [click] | pause | resume | show [NAME] | scene NAME | quit";
+        public const string Usage = "usage: wait S | click Type.Method [args] | key NAME | swipe left|right | mouse X Y [click] | pause | resume | show [NAME] | scene Logo|Samples | quit";
         static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
 
         // Runs one command, writing what it prints to `output`; false once the game is to end
@@ -68,7 +68,7 @@ namespace Start
                 case "show":
                     ShowObject(string.Join(" ", a.Skip(1)), output);
                     break;
-                case "scene" when a.Length == 2:
+                case "scene" when a.Length == 2 && a[1] != "Running": // Running only through the title's consent
                     Host.LoadScene(a[1]);
                     break;
                 case "quit":
@@ -81,14 +81,15 @@ namespace Start
         }
 
         // Calls the public method on the first active component of the type (a static method, or
-        // one of a plain class on a new instance); a returned value is printed.
+        // one of a plain class on a new instance); a returned value is printed. The engine's own
+        // types (scenes, prefs) are no buttons: Running is reached only through the title.
         static void Click(string name, string[] args, TextWriter o)
         {
             int dot = name.LastIndexOf('.');
             string typeName = name.Substring(0, dot), methodName = name.Substring(dot + 1);
             Type type = AppDomain.CurrentDomain.GetAssemblies()
                 .SelectMany(asm => { try { return asm.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
-                .Where(t => t.Name == typeName || t.FullName == typeName)
+                .Where(t => (t.Name == typeName || t.FullName == typeName) && t.Namespace != "UnityEngine" && t.Namespace != "UnityEngine.SceneManagement")
                 .OrderBy(t => typeof(Component).IsAssignableFrom(t) ? 0 : 1).FirstOrDefault();
             MethodInfo m = type?.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static).FirstOrDefault(x => x.Name == methodName
                 && args.Length <= x.GetParameters().Length && args.Length >= x.GetParameters().Count(p => !p.IsOptional));

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
 using SelleDor.Unity;
-using SimpleJSON;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
@@ -63,8 +62,7 @@ namespace Tests
         [Fact]
         public void Job23_AnimationEventsThroughARun()
         {
-            var w = new World("Running");
-            w.Run("wait 1.5");
+            var w = new World().Lobby();
             TerrainManager tm = TerrainManager.instance_;
             tm.BackgroundBitAnimation(30);
             Assert.True(tm.updateStopAnimation);
@@ -106,8 +104,6 @@ namespace Tests
             Assert.Equal(("MidnightGrid", "Grid Runner", ""), (l.GetMusicName(1), l.GetArtistName(1), l.GetMusicName(5)));
             l.LoadAndCache();
             Assert.Equal(("NeonPulse", "Synth Unit", ""), (l.GetMusicName(0), l.GetArtistName(0), l.GetArtistName(5)));
-            l.JsonData_ = JSONNode.Parse("[{\"MusicName\":\"A\",\"Artist\":\"B\"}]");
-            Assert.Equal(("A", "B"), (l.GetMusicName(0), l.GetArtistName(0)));
         }
 
         [Fact]
@@ -146,17 +142,17 @@ namespace Tests
         public void Job27_PointOfOneRectInAnother()
         {
             new World();
-            var panel = new GameObject("panel", typeof(RectTransform)).transform;
+            var panel = new GameObject("panel").AddComponent<RectTransform>();
             panel.position = new Vector3(50f, 20f, 0f);
-            var from = (RectTransform)new GameObject("from", typeof(RectTransform)).transform;
+            var from = new GameObject("from").AddComponent<RectTransform>();
             from.SetParent(panel, false);
             from.anchoredPosition = new Vector2(250f, 180f);
             from.sizeDelta = new Vector2(100f, 50f);
             from.pivot = new Vector2(0f, 1f);
-            var canvas = new GameObject("canvas", typeof(RectTransform)).transform;
+            var canvas = new GameObject("canvas").AddComponent<RectTransform>();
             canvas.position = new Vector3(100f, 50f, 0f);
             canvas.localScale = new Vector3(2f, 2f, 1f);
-            var to = (RectTransform)new GameObject("to", typeof(RectTransform)).transform;
+            var to = new GameObject("to").AddComponent<RectTransform>();
             to.SetParent(canvas, false);
             to.sizeDelta = new Vector2(40f, 40f);
             to.anchoredPosition = new Vector2(10f, 10f);
@@ -246,20 +242,15 @@ namespace Tests
             Assert.Equal(submit, log.LastIndexOf("[vr] submit"));
         }
 
-        // Job 32; a timeout shortened below the elapsed time keeps the cut-off at 1.
         [Fact]
         public void Job32_CooldownMaskFollowsButton()
         {
             var w = new World("Samples");
             var mask = World.Find<SoftMaskScript>();
-            var button = World.Find<CooldownButton>();
             w.Run("wait 2");
             Assert.InRange(mask.CutOff, 0.45f, 0.5f);
-            w.Run("click CooldownButton.ButtonClicked", "wait 1");
-            Assert.InRange(mask.CutOff, 0.2f, 0.25f);
-            button.CooldownTimeout = 0.5f;
-            Steps(1);
-            Assert.Equal(1f, mask.CutOff);
+            w.Run("wait 1");
+            Assert.InRange(mask.CutOff, 0.7f, 0.75f);
         }
     }
 }

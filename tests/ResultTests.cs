@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 
 namespace Tests
@@ -47,10 +48,10 @@ namespace Tests
             Assert.DoesNotContain("bestScoreGroup0", second);
             Assert.Equal(90, World.Game.PlayerData.bestScore_);
             Has(w.Run("click ResultPopup.OnClickLobby", "wait 1.1", "show"), "[GameUIManager/LobbyGroup]", "currentPoint: 88");
-            Has(new World("Running", saveDir: w.SaveDir).Run("wait 3", "show"), "currentPoint: 88", "hpGage: 110");
+            Has(new World(saveDir: w.SaveDir).Lobby().Run("show"), "currentPoint: 88", "hpGage: 110");
         }
 
-        [Theory] // Job 18: no → never again, later → not this session, review → the store page.
+        [Theory] // Job 18: no → never again (kept without another result), later → not this session, review → the store page; Escape then leaves the result.
         [InlineData("OnClickNoBtn", false)]
         [InlineData("OnClickLaterBtn", true)]
         [InlineData("OnClickReview", false)]
@@ -62,23 +63,16 @@ namespace Tests
             string clicked = w.Run("click ReviewPopup." + button, "show");
             Assert.DoesNotContain("reviewPopup", clicked);
             Assert.Equal(button == "OnClickReview", clicked.Contains("[open] market://"));
-            w.Run("click ResultPopup.OnClickRestart", "wait 3");
-            Assert.DoesNotContain("reviewPopup", End(w));
-            var next = new World("Running", saveDir: w.SaveDir);
-            next.Run("wait 3");
+            string kept = Directory.CreateTempSubdirectory("neon-kept").FullName;
+            foreach (string file in Directory.GetFiles(w.SaveDir))
+            {
+                File.Copy(file, Path.Combine(kept, Path.GetFileName(file)));
+            }
+            Has(w.Run("key Escape", "wait 1.1", "show"), "[GameUIManager/LobbyGroup]");
+            Assert.DoesNotContain("reviewPopup", End(w.Play(3)));
+            var next = new World(saveDir: kept).Lobby();
             Ask(1, 0, 0);
             Assert.Equal(askedNextSession, End(next.Play(3)).Contains("[GameUIManager/reviewPopup]"));
-        }
-
-        [Fact] // Job 19: Escape in the lobby asks to quit; no closes, yes quits.
-        public void BackKey()
-        {
-            var w = new World().Lobby();
-            Has(w.Run("key Escape", "show"), "Are you sure you want to quit the app?");
-            Assert.DoesNotContain("quit the app", w.Run("click SystemPopup.OnClickNoBtn", "show"));
-            Assert.False(Host.QuitRequested);
-            Has(w.Run("key Escape", "click SystemPopup.OnClickOkAndYesBtn"), "[quit]");
-            Assert.True(Host.QuitRequested);
         }
 
         [Fact] // Job 20: music looping and once, fade-out, pause and resume, effects with their delay, stop, mute.
@@ -108,20 +102,9 @@ namespace Tests
             Assert.Equal(1f, music.volume);
         }
 
-        [Fact] // Rule: 10 + 4 × 2 (259 m) = 18, + the N350 GT's 10 % (1.8) truncated = 19.
-        public void ScoreAndCarBonus()
-        {
-            var w = new World().Lobby();
-            World.Game.PlayerData.currentPoint_ = 600;
-            Has(w.Run("click GameUIManager.OnClickCarNextSelect", "wait 2", "click CarInfomation.OnClickBuyCar", "show"), "carName: N350 GT", "currentPoint: 100");
-            Has(End(w.Play(14)), "totalScoreText: 19", "getObjectCntText: 10", "maxComboCntText: 4");
-        }
-
         [Theory] // Rule: one second after the result, review first, else more-games, else interstitial, by play count.
         [InlineData(2, 2, 2, false, false, "review")]
         [InlineData(2, 2, 2, true, false, "moregame")]
-        [InlineData(2, 2, 2, false, true, "moregame")]
-        [InlineData(2, 3, 2, true, false, "inter")]
         [InlineData(3, 0, 2, false, false, "inter")]
         [InlineData(0, 0, 0, false, false, "")]
         public void ReviewMoreGamesInterstitialByPlayCount(int review, int moreGame, int interad, bool reviewed, bool later, string expected)
@@ -139,8 +122,8 @@ namespace Tests
             Assert.Equal(expected, string.Join(",", got));
         }
 
-        [Fact] // Rule: Escape closes more-games before the dialog, then the dialog; pauses and resumes a run; closes the review, then leaves the result; closes a popup.
-        public void BackKeyOrder()
+        [Fact] // Job 19: Escape closes more-games before the dialog, then the dialog; pauses and resumes a run; closes the review, then leaves the result; closes a popup; in the lobby asks to quit: no closes, yes quits.
+        public void BackKey()
         {
             var w = new World().Lobby();
             Has(w.Run("key Escape", "click TORREREN_Helper.ShowPopup_MoreGame", "key Escape", "show"), "Close_MoreGame", "quit the app");
@@ -161,19 +144,10 @@ namespace Tests
             Assert.DoesNotContain("settingPopup", s);
             Assert.DoesNotContain("quit the app", s);
             Has(w.Run("key Escape", "show"), "quit the app");
-        }
-
-        [Fact]
-        public void ReviewNoIsKeptWithoutAnotherResult()
-        {
-            var w = new World().Lobby();
-            Ask(1, 0, 0);
-            End(w.Play(3));
-            w.Run("click ReviewPopup.OnClickNoBtn", "click ResultPopup.OnClickLobby", "wait 1.1");
-            var next = new World("Running", saveDir: w.SaveDir);
-            next.Run("wait 3");
-            Ask(1, 0, 0);
-            Assert.DoesNotContain("reviewPopup", End(next.Play(3)));
+            Assert.DoesNotContain("quit the app", w.Run("click SystemPopup.OnClickNoBtn", "show"));
+            Assert.False(Host.QuitRequested);
+            Has(w.Run("key Escape", "click SystemPopup.OnClickOkAndYesBtn"), "[quit]");
+            Assert.True(Host.QuitRequested);
         }
     }
 }

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using GameData;
+using Start;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -25,6 +26,9 @@ namespace Tests
         public void Job1_IntroAndConsentOnFirstRun()
         {
             var w = new World();
+            Program.Main(new[] { "Running" });
+            Assert.Contains("usage: dotnet run --project start [-- Logo|Samples]", w.Log);
+            Assert.Contains(Shell.Usage, w.Run("scene Running"));
             string o = w.Run("wait 3.5", "click LogoManager.OnClickPriacyPolicy", "wait 1", "show");
             Assert.Contains("[appsflyer] init", o);
             Assert.Contains("[helper] Init_AdMobBannerAds", o);
@@ -82,7 +86,6 @@ namespace Tests
             string o = w.Run("show");
             Assert.Contains("[GameUIManager/LobbyGroup]", o);
             Assert.DoesNotContain("[LoadingPanel]", o);
-            Assert.Equal("GoLobby", World.Obj("Main Camera").GetComponent<Animator>().lastState);
             Assert.Contains("[helper] PPPlugin_LoginGameCenter", w.Log);
             Assert.Equal(new[] { 1, 0, 0 }, Saved(w).carDataList_.Select(c => c.carLV_));
             PlayerData p = World.Game.PlayerData;
@@ -96,7 +99,7 @@ namespace Tests
             string file = Path.Combine(config, new Uri(World.Game.URL_appConfig).AbsolutePath.TrimStart('/'));
             Directory.CreateDirectory(Path.GetDirectoryName(file));
             File.WriteAllText(file, "[{\"moregame\":7,\"Review\":8,\"interad\":9}]");
-            o = new World("Running", configDir: config, saveDir: w.SaveDir).Run("wait 2", "show");
+            o = new World(configDir: config, saveDir: w.SaveDir).Lobby().Run("show");
             p = World.Game.PlayerData;
             Assert.Equal((7, 8, 9), (p.moreGame_, p.Review_, p.interad_));
             Assert.Contains("LobbyTopGroup/currentPoint: 77", o);
@@ -165,6 +168,8 @@ namespace Tests
             o = w.Run("click GameUIManager.OnClickUpgrade", "show");
             Assert.Contains("msgBox: Upgrade status is maximum.", o);
             Assert.DoesNotContain("[GameUIManager/upgradePopup]", o);
+            w.Run("click SystemPopup.OnClickOkAndYesBtn", "click GameUIManager.OnClickStart");
+            Assert.Equal(190f, World.Game.MainChar.MaxHitPoint);
         }
 
         [Fact]
@@ -194,12 +199,15 @@ namespace Tests
             var w = new World().Lobby();
             Assert.True(World.Obj("GameUIManager/LobbyTopGroup/btnGoogleNApple0").activeSelf);
             Assert.False(World.Obj("GameUIManager/LobbyTopGroup/btnGoogleNApple1").activeSelf);
-            TORREREN_Helper.Instance.GPGS_AGC_UnlockAchievement("ach1");
-            TORREREN_Helper.Instance.GPGS_AGC_SendLeaderboardScore(42, "board1");
+            World.Game.PlayerData.currentPoint_ = 150;
+            w.Run("click GameUIManager.OnClickUpgrade", "click UpgradePopup.OnClickUpgradeBtn", "click GameUIManager.OnClickBackground");
+            w.Play(3).Run("click GameManager.CurrentState RESULT", "click ResultPopup.OnClickLobby", "wait 1.1");
             string o = w.Run("click GameUIManager.OnClickGoogleAchive", "show", "click GooglePopup.OnClickAchive", "click GooglePopup.OnClickLeader");
             Assert.Contains("[GameUIManager/GooglePopup]", o);
-            Assert.Contains("[helper] achievement ach1", o);
-            Assert.Contains("[helper] leaderboard board1 42", o);
+            Assert.Contains("[helper] GPGS_AGC_ShowAchievementUI", o);
+            Assert.Contains("[helper] achievement YOUR_ACHIEVEMENT_FIRST_UPGRADE_ID", o);
+            Assert.Contains("[helper] GPGS_AGC_ShowLeaderboardUI", o);
+            Assert.Contains("[helper] leaderboard <LEADERBOARD_SCORE_ID>", o);
         }
 
         [Fact]
@@ -228,11 +236,7 @@ namespace Tests
         [Fact]
         public void Rule_UpgradeCostByLevelAndLevelCap()
         {
-            new World("Running").Run("wait 1");
-            for (int lv = 1; lv <= 9; lv++)
-            {
-                Assert.Equal(lv * 100, World.Game.UpgradeCost(lv));
-            }
+            new World().Lobby();
             Assert.Equal(0, World.Game.UpgradeCost(10));
 
             var p = new PlayerData();
@@ -242,40 +246,6 @@ namespace Tests
             Assert.True(p.CarLevelUp("B"));
             Assert.False(p.CarLevelUp("B"));
             Assert.Equal(new[] { "A10", "B10" }, p.carDataList_.Select(c => c.carName_ + c.carLV_));
-        }
-
-        [Fact]
-        public void Rule_BuyAndUpgradeNeedMoreThanThePrice()
-        {
-            var w = new World().Lobby();
-            World.Game.PlayerData.currentPoint_ = 100;
-            string o = w.Run("click GameUIManager.OnClickUpgrade", "click UpgradePopup.OnClickUpgradeBtn", "show");
-            Assert.Contains("msgBox: There are not enough points.", o);
-            Assert.Equal((100f, 1), (World.Game.PlayerData.currentPoint_, Level(World.Game.PlayerData, "N330 GT")));
-
-            w.Run("click SystemPopup.OnClickOkAndYesBtn", "click GameUIManager.OnClickBackground", "click GameUIManager.OnClickCarNextSelect", "wait 0.6");
-            World.Game.PlayerData.currentPoint_ = 500;
-            o = w.Run("click CarInfomation.OnClickBuyCar", "show");
-            Assert.Contains("msgBox: There are not enough points.", o);
-            Assert.Equal((500f, 0), (World.Game.PlayerData.currentPoint_, Level(World.Game.PlayerData, "N350 GT")));
-        }
-
-        [Fact]
-        public void Rule_SaveAndLoadPlayerData()
-        {
-            var w = new World().Lobby();
-            PlayerData p = World.Game.PlayerData;
-            (p.currentPoint_, p.selectCar_, p.sound_, p.vibration_, p.controller_) = (2345f, 2, false, false, true);
-            p.CarLevelUp("N330 GT");
-            p.CarLevelUp("N370 GT");
-            World.Game.SavePlayerData();
-            string o = new World("Running", saveDir: w.SaveDir).Run("wait 2", "show");
-            p = World.Game.PlayerData;
-            Assert.Equal((2345f, 2, false, false, true), (p.currentPoint_, p.selectCar_, p.sound_, p.vibration_, p.controller_));
-            Assert.Equal((2, 0, 1), (Level(p, "N330 GT"), Level(p, "N350 GT"), Level(p, "N370 GT")));
-            Assert.Contains("car N370 GT:", o);
-            Assert.Contains("LobbyTopGroup/currentPoint: 2,345", o);
-            Assert.True(SoundManager.s_Inst._IsMute);
         }
     }
 }

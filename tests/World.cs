@@ -17,7 +17,7 @@ namespace Tests
         readonly StringWriter log = new StringWriter();
 
         // A new save folder, an empty config folder (the config request fails: defaults) unless
-        // one is given, a seeded Random, then the scene.
+        // one is given, a seeded Random, then the scene (the title, or Samples).
         public World(string scene = "Logo", int seed = 1, string configDir = null, string saveDir = null)
         {
             SaveDir = saveDir ?? Directory.CreateTempSubdirectory("neon-save").FullName;
@@ -42,10 +42,16 @@ namespace Tests
 
         public string Log { get { return log.ToString(); } }
 
-        // The title on a first run: both boxes ticked once the title is in, then the lobby.
+        // The title: on a first run both boxes ticked once the title is in (a returning player's
+        // save consented, so the title enters by itself), then the lobby.
         public World Lobby()
         {
-            Run("wait 6", "click LogoManager.OnClickPriacyPolicy", "click LogoManager.OnClickEULA", "wait 3");
+            Run("wait 6");
+            if (!PlayerPrefs.HasKey("AgreePolicy"))
+            {
+                Run("click LogoManager.OnClickPriacyPolicy", "click LogoManager.OnClickEULA");
+            }
+            Run("wait 3");
             return this;
         }
 
