@@ -156,7 +156,7 @@ public class GameManager : MonoBehaviour
 	private void LoadPlayerData()
 	{
 		BinaryFormatter bf = new BinaryFormatter();
-		FileStream file = File.Open(Application.persistentDataPath + "/PlayerData.dat", FileMode.Open);
+		using FileStream file = File.Open(Application.persistentDataPath + "/PlayerData.dat", FileMode.Open);
 
 		if(null != file && 0 < file.Length) 
 		{

@@ -165,7 +165,7 @@ public class GameUIManager : MonoBehaviour
         carInfo_.SetCarInformation();
         controllerObject_.SetActive(false);
         ScoreBonusObj_.SetActive(false);
-        StopCoroutine(ShowComboBonus(0));
+        StopCoroutine("ShowComboBonus");
     }
 
     /// <summary>
@@ -194,7 +194,7 @@ public class GameUIManager : MonoBehaviour
         if(ComboCnt_ >= 10)
         {
             int temp = (int)(ComboCnt_ * 0.14f);
-            StartCoroutine(ShowComboBonus(temp));
+            StartCoroutine("ShowComboBonus", temp);
         }
         ComboBonusStart_.SetActive(false);
         ComboCnt_ = 0;

@@ -118,14 +118,15 @@ public class RandomBulletSystem : MonoBehaviour
 
         for (int i = 0; i < visibleObjList_.Count; i++)
         {
-            // Blocks behind the player by 3 or fallen below -5.5 return to the pool; only one per
-            // frame, and the break also skips moving the rest that frame.
+            // Blocks behind the player by 3 or fallen below -5.5 return to the pool; the rest still
+            // move this frame.
             if (visibleObjList_[i].transform.localPosition.z < charPos_.z - 3 || visibleObjList_[i].transform.localPosition.y < -5.5f)
             {
                 visibleObjList_[i].transform.localPosition = Vector3.zero;
                 visibleObjList_[i].gameObject.SetActive(false);
                 visibleObjList_.RemoveAt(i);
-                break;
+                i--;
+                continue;
             }
 
             visibleObjList_[i].BlockUpdate();

@@ -209,9 +209,7 @@ public class ResultPopup : MonoBehaviour
     {
         GameData.CAR_DATA carDT = GameManager.instance_.PlayerData.carDataList_.Find(c => c.carName_ == GameManager.instance_.GetSelectCarData.cCarName);
 
-        // Strictly greater, while UpgradeUpdate enables the button when the balance equals the
-        // cost.
-        if (GameManager.instance_.PlayerData.currentPoint_ > GameManager.instance_.UpgradeCost(carDT.carLV_))
+        if (GameManager.instance_.PlayerData.currentPoint_ >= GameManager.instance_.UpgradeCost(carDT.carLV_))
         {
             bool isLvUp = false;
             // Points are taken before the level-up is confirmed and are not returned if it fails.
@@ -277,7 +275,6 @@ public class ResultPopup : MonoBehaviour
     {
         TORREREN_Helper.Instance.FA_LogEvent("Result_Choice", "Choice", "Advertisment");
         LoadingManager.instance_.Loading();
-        // When rewarded video is unavailable the loading screen is left up here.
         if (TORREREN_Helper.Instance.isVideoAdsAble)
         {
             TORREREN_Helper.Instance.ShowRewardedAds(delegate (bool _result) {
@@ -295,6 +292,10 @@ public class ResultPopup : MonoBehaviour
                 // fires.
                 LoadingManager.instance_.LoadEnd();
             });
+        }
+        else
+        {
+            LoadingManager.instance_.LoadEnd();
         }
     }
 }

@@ -128,7 +128,7 @@ public class SoundManager : MonoBehaviour
     public void PlayBGM(string Sound, bool bReplay)
     {
         if (_IsMute)
-            return;
+            _CamAudio.volume = 0f;
 
         if (Sound == _CurrBGM)
             return;

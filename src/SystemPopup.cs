@@ -56,13 +56,6 @@ public class SystemPopup : MonoBehaviour
     //use option on SystemPopup, BuyItemPopup
     public void OnClickOkAndYesBtn()
     {
-        if (btn1Action_ != null)
-        {
-            // The callback runs before the popup closes, so it can open a new dialog, which the
-            // close that follows then hides.
-            btn1Action_();
-        }
-
         if (BackgroundDisable_)
         {
             DisableSystemPopup();
@@ -71,17 +64,23 @@ public class SystemPopup : MonoBehaviour
         {
             DisableNoneBG();
         }
+
+        // The popup closes first, so the callback can open a new dialog.
+        if (btn1Action_ != null)
+        {
+            btn1Action_();
+        }
     }
 
     //use option on SystemPopup, BuyItemPopup
     public void OnClickNoBtn()
     {
+        // No always hides the background, ignoring BackgroundDisable_.
+        DisableSystemPopup();
+
         if (btn2Action_ != null)
         {
             btn2Action_();
         }
-
-        // No always hides the background, ignoring BackgroundDisable_.
-        DisableSystemPopup();
     }
 }

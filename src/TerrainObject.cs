@@ -123,9 +123,8 @@ public class TerrainObject : MonoBehaviour
     // Crash Character
     private void OnTriggerEnter(Collider _other)
     {
-        // Runs every time the player collider enters, so one object can apply combo and drain more
-        // than once before it is returned.
-        if (_other.tag == "Player")
+        // Once per showing: isCrash_ is cleared when the object is shown or returned.
+        if (_other.tag == "Player" && !isCrash_)
         {
             // The GetItem trigger fires after a short delay, and that method returns the object to
             // the pool 0.7 s later.

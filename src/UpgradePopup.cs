@@ -45,7 +45,7 @@ public class UpgradePopup : MonoBehaviour
     /// </summary>
     public void OnClickUpgradeBtn()
     {
-        if(playerData_.currentPoint_ > GameManager.instance_.UpgradeCost(carData_.carLV_))
+        if(playerData_.currentPoint_ >= GameManager.instance_.UpgradeCost(carData_.carLV_))
         {
             bool check = false;
             playerData_.currentPoint_ -= GameManager.instance_.UpgradeCost(carData_.carLV_);

@@ -75,7 +75,7 @@ namespace Tests
             Assert.Equal(askedNextSession, End(next.Play(3)).Contains("[GameUIManager/reviewPopup]"));
         }
 
-        [Fact] // Job 20: music looping and once, fade-out, pause and resume, effects with their delay, stop, mute.
+        [Fact] // Job 20: music looping and once, fade-out, pause and resume, effects with their delay, stop, mute (a track asked for meanwhile plays).
         public void Sound()
         {
             var w = new World().Lobby();
@@ -96,9 +96,11 @@ namespace Tests
                 "no object Sound/NeonPulse0", "Sound/MidnightGrid1: active True");
             Has(w.Run("click SoundManager.AllStopSound", "wait 0.2", "show Sound/MidnightGrid1", "show Sound/NeonPulse2"),
                 "no object Sound/MidnightGrid1", "no object Sound/NeonPulse2");
+            w.Run("click SoundManager.PlayBGM Sound/NeonPulse true", "wait 1");
             Has(w.Run("click GameUIManager.OnClickSetting", "click SettingPopup.OnClickSound", "click SoundManager.PlayEffect 0,0,0 Sound/NeonPulse"), "= \"\"");
             Assert.Equal(0f, music.volume);
-            w.Run("click SettingPopup.OnClickSound");
+            w.Run("click SoundManager.PlayBGM Sound/MidnightGrid false", "wait 1");
+            Has(w.Run("click SettingPopup.OnClickSound", "show"), "music: MidnightGrid");
             Assert.Equal(1f, music.volume);
         }
 

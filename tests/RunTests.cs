@@ -454,6 +454,11 @@ namespace Tests
             Assert.False(World.Game.CharacterIsMagnetic || World.Obj("GameUIManager/ingameTop/magneticUI").activeSelf);
             Assert.Equal("123", combo(0));
             Assert.Equal("+14", UiText("ScoreBonusObj/ScoreBonusText"));
+            // Home with 10 combo running: the new score stays 0.
+            ui.SetCombo(10);
+            World.Game.CurrentState(GameManager.GAME_STATE.READY);
+            w.Run("wait 0.1");
+            Assert.Equal("0", UiText("ScoreText"));
         }
 
         // Spawns 40 to 60 apart at first; every 500 units the spacing shrinks by 3 to 7, not under 10.
