@@ -127,9 +127,6 @@ public class SoundManager : MonoBehaviour
     // Play BGM
     public void PlayBGM(string Sound, bool bReplay)
     {
-        if (_IsMute)
-            _CamAudio.volume = 0f;
-
         if (Sound == _CurrBGM)
             return;
 
