@@ -1,4 +1,4 @@
-// Jobs 21 to 32: the parts other code calls and the Samples scene.
+// The parts other code calls and the Samples scene.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -26,9 +26,9 @@ namespace Tests
             }
         }
 
-        // Job 21 (the icon clamp at 1 %, 12 below the bar's tip, included).
+        // The icon is clamped at 1 % and sits 12 below the bar's tip.
         [Fact]
-        public void Job21_SubmarineDistanceBarIconText()
+        public void SubmarineDistanceBarIconText()
         {
             var w = new World("Samples");
             var d = World.Find<SubmarineDistance>();
@@ -45,7 +45,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job22_BulletMovesThenResetsAfter100()
+        public void BulletMovesThenResetsAfter100()
         {
             var w = new World("Samples");
             var b = World.Find<BulletObj>();
@@ -58,9 +58,9 @@ namespace Tests
             Near(Vector3.zero, b.transform.localPosition);
         }
 
-        // Job 23: the animation events of jobs 3, 9, 12, 17 and Self_AniEventMgr, in one run.
+        // The animation events of the lobby camera, the run, the combo and the result, and Self_AniEventMgr, in one run.
         [Fact]
-        public void Job23_AnimationEventsThroughARun()
+        public void AnimationEventsThroughARun()
         {
             var w = new World().Lobby();
             TerrainManager tm = TerrainManager.instance_;
@@ -98,7 +98,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job24_MusicListByIndexReadOrCached()
+        public void MusicListByIndexReadOrCached()
         {
             var l = new JSONMusicListJsonLoader();
             Assert.Equal(("MidnightGrid", "Grid Runner", ""), (l.GetMusicName(1), l.GetArtistName(1), l.GetMusicName(5)));
@@ -107,7 +107,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job25_LoadingScreenKeptAcrossSceneLoad()
+        public void LoadingScreenKeptAcrossSceneLoad()
         {
             var w = new World();
             w.Run("wait 6");
@@ -125,7 +125,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job26_PropertyBuilderJson()
+        public void PropertyBuilderJson()
         {
             string json = new PropertyBuilder(7, "key", "secret").DisplaySdkVersion(true).ExtraSessionInfo("extra").ExternalNickname("")
                 .AndroidAllowVm(false).AndroidGcmSenderId("gcm").ToJSON();
@@ -139,7 +139,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job27_PointOfOneRectInAnother()
+        public void PointOfOneRectInAnother()
         {
             new World();
             var panel = new GameObject("panel").AddComponent<RectTransform>();
@@ -162,12 +162,12 @@ namespace Tests
             Near(new Vector3(300f, 200f, 0f), to.position);
         }
 
-        // Job 28, one case per login mode; an unfinished purchase is waiting for the retry.
+        // One case per login mode; an unfinished purchase is waiting for the retry.
         [Theory]
         [InlineData(Sample_TORRERENHelper.UseLogin.GamePlay_Guest, "PPPlugin_LoginGameCenter")]
         [InlineData(Sample_TORRERENHelper.UseLogin.SNS_Guest, "PPPlug_LoginGuest")]
         [InlineData(Sample_TORRERENHelper.UseLogin.NotUse, null)]
-        public void Job28_HelperSample(Sample_TORRERENHelper.UseLogin mode, string login)
+        public void HelperSample(Sample_TORRERENHelper.UseLogin mode, string login)
         {
             var w = new World("Samples");
             World.Find<Sample_TORRERENHelper>().NowUseLogin = mode;
@@ -190,7 +190,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job29_AdMobAnalyticsPlayGamesSamples()
+        public void AdMobAnalyticsPlayGamesSamples()
         {
             var w = new World("Samples");
             Assert.DoesNotContain("ShowRewardedAds", w.Run("click Sample_TORRERENHelper_AdMob.ShowRewardAds"));
@@ -208,7 +208,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job30_TweensMoveRotateScaleAndLoop()
+        public void TweensMoveRotateScaleAndLoop()
         {
             var w = new World("Samples");
             Transform a = World.Obj("Basics/cubeA").transform, b = World.Obj("Basics/cubeB").transform, t = World.Obj("Sequences/target").transform;
@@ -230,7 +230,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job31_VRCursorFollowsMouseAndReachesInputModule()
+        public void VRCursorFollowsMouseAndReachesInputModule()
         {
             var w = new World("Samples");
             w.Run("mouse 300 400");
@@ -243,7 +243,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job32_CooldownMaskFollowsButton()
+        public void CooldownMaskFollowsButton()
         {
             var w = new World("Samples");
             var mask = World.Find<SoftMaskScript>();

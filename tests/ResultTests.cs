@@ -28,7 +28,7 @@ namespace Tests
             }
         }
 
-        [Fact] // Job 17: a run ends (hp 0); 30 + 10 × 6 (649 m) = 90; ad, upgrade, restart, interstitial, lobby, saved.
+        [Fact] // A run ends (hp 0); 30 + 10 × 6 (649 m) = 90; ad, upgrade, restart, interstitial, lobby, saved.
         public void Result()
         {
             var w = new World().Lobby().Play(40);
@@ -51,7 +51,7 @@ namespace Tests
             Has(new World(saveDir: w.SaveDir).Lobby().Run("show"), "currentPoint: 88", "hpGage: 110");
         }
 
-        [Theory] // Job 18: no → never again (kept without another result), later → not this session, review → the store page; Escape then leaves the result.
+        [Theory] // No → never again (kept without another result), later → not this session, review → the store page; Escape then leaves the result.
         [InlineData("OnClickNoBtn", false)]
         [InlineData("OnClickLaterBtn", true)]
         [InlineData("OnClickReview", false)]
@@ -75,7 +75,7 @@ namespace Tests
             Assert.Equal(askedNextSession, End(next.Play(3)).Contains("[GameUIManager/reviewPopup]"));
         }
 
-        [Fact] // Job 20: music looping and once, fade-out, pause and resume, effects with their delay, stop, mute (a track asked for meanwhile plays).
+        [Fact] // Music looping and once, fade-out, pause and resume, effects with their delay, stop, mute (a track asked for meanwhile plays).
         public void Sound()
         {
             var w = new World().Lobby();
@@ -124,7 +124,7 @@ namespace Tests
             Assert.Equal(expected, string.Join(",", got));
         }
 
-        [Fact] // Job 19: Escape closes more-games before the dialog, then the dialog; pauses and resumes a run; closes the review, then leaves the result; closes a popup; in the lobby asks to quit: no closes, yes quits.
+        [Fact] // Escape closes more-games before the dialog, then the dialog; pauses and resumes a run; closes the review, then leaves the result; closes a popup; in the lobby asks to quit: no closes, yes quits.
         public void BackKey()
         {
             var w = new World().Lobby();

@@ -1,4 +1,4 @@
-// A run (jobs 10 to 16) and the rules under it.
+// A run and the rules under it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -70,7 +70,7 @@ namespace Tests
 
         // Speed 20 (+0.7 a later song, at most 25); swipes with the controller off, its buttons with it on; the camera follows.
         [Fact]
-        public void Job10_Driving()
+        public void Driving()
         {
             var w = Run();
             float z = CarAt.z;
@@ -101,7 +101,7 @@ namespace Tests
 
         // Roads in turn recycled ahead with a ramp on each lower road; the ramp lifts the car; missing it ends the run.
         [Fact]
-        public void Job11_Road()
+        public void Road()
         {
             var w = Run();
             float firstEnd = Roads(b => b.RoadAttribute != TerrainBlock.ROAD_ATTRIBUTE.BOTTOM_BACKGROUND, b => b.ObjectPosition).Max();
@@ -140,7 +140,7 @@ namespace Tests
 
         // Beat-data notes 75 ahead in lanes; pickups add combo, score, HP; 10 combo effects; a miss; beats; achievements.
         [Fact]
-        public void Job12_NotesAndCombo()
+        public void NotesAndCombo()
         {
             var w = Run();
             var beats = Resources.Load<StageNodeData>("NoteData/" + World.Game.SelectMusicName).NodeInfos.Select(n => n.Time * 20f + World.Game.AddPlayDistance);
@@ -194,7 +194,7 @@ namespace Tests
 
         // Spawned 60 ahead in a lane, sliding closer; a crash costs the combo and 32.5 HP and vibrates only when vibration is on.
         [Fact]
-        public void Job13_Obstacles()
+        public void Obstacles()
         {
             var w = Run();
             GameObject block = null;
@@ -222,7 +222,7 @@ namespace Tests
 
         // A drain tick (before any note is reached) takes 0.05 × notes; the bar's colours and low panel; 0 ends the run.
         [Fact]
-        public void Job14_HP()
+        public void HP()
         {
             var w = new World().Lobby();
             w.Run("click GameUIManager.OnClickStart");
@@ -262,7 +262,7 @@ namespace Tests
 
         // The next song loads once the song's length has passed, faster; obstacles flagged double from the third.
         [Fact]
-        public void Job15_NextSong()
+        public void NextSong()
         {
             var w = Run();
             var played = new List<float>();
@@ -293,7 +293,7 @@ namespace Tests
 
         // Escape and the app's pause: popup, music paused, car and obstacles frozen; resume goes on; home goes to the lobby.
         [Fact]
-        public void Job16_Pause()
+        public void Pause()
         {
             var w = Run();
             Drive(10, stop: () => Live("OBSTACLES01").Count > 0);

@@ -23,7 +23,7 @@ namespace Tests
         static float X(string path) { return World.Obj(path).transform.localPosition.x; }
 
         [Fact]
-        public void Job1_IntroAndConsentOnFirstRun()
+        public void IntroAndConsentOnFirstRun()
         {
             var w = new World();
             Program.Main(new[] { "Running" });
@@ -48,7 +48,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job1_ReturningPlayerEntersByItself()
+        public void ReturningPlayerEntersByItself()
         {
             var first = new World().Lobby();
             var w = new World(saveDir: first.SaveDir);
@@ -59,7 +59,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job2_LinksFollowSystemLanguage()
+        public void LinksFollowSystemLanguage()
         {
             string lang = Environment.GetEnvironmentVariable("LANG");
             try
@@ -80,7 +80,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job3_LoadingTheGame()
+        public void LoadingTheGame()
         {
             var w = new World().Lobby();
             string o = w.Run("show");
@@ -106,7 +106,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job4_BrowsingCars()
+        public void BrowsingCars()
         {
             var w = new World().Lobby();
             w.Run("click GameUIManager.OnClickCarPrevSelect");
@@ -126,7 +126,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job5_BuyingACar()
+        public void BuyingACar()
         {
             var w = new World().Lobby();
             string o = w.Run("click GameUIManager.OnClickCarNextSelect", "wait 0.6", "click CarInfomation.OnClickBuyCar", "show");
@@ -143,7 +143,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job6_Upgrading()
+        public void Upgrading()
         {
             var w = new World().Lobby();
             World.Game.PlayerData.currentPoint_ = 150;
@@ -173,7 +173,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job7_Settings()
+        public void Settings()
         {
             var w = new World().Lobby();
             string id = TORREREN_Helper.Instance.PP_GuestID;
@@ -194,7 +194,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job8_PlayGamesPopup()
+        public void PlayGamesPopup()
         {
             var w = new World().Lobby();
             Assert.True(World.Obj("GameUIManager/LobbyTopGroup/btnGoogleNApple0").activeSelf);
@@ -211,7 +211,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job9_StartingARun()
+        public void StartingARun()
         {
             var w = new World().Lobby();
             string o = w.Run("click GameUIManager.OnClickCarNextSelect", "wait 0.6", "click GameUIManager.OnClickStart", "show");
