@@ -1,4 +1,5 @@
 using UnityEngine;
+using Common;
 
 /// <summary>
 /// Pooled obstacle that slides toward the player along local z and costs combo on contact.
@@ -68,7 +69,7 @@ public class BlockObject : MonoBehaviour
 
     private void OnCollisionEnter(Collision collision)
     {
-        if (collision.collider.tag == "Player")
+        if (collision.collider.tag == Defines.TAG_PLAYER)
         {
             crashEffect_.SetActive(true);
             float fMinusPoint = 32.5f;

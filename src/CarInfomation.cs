@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Common;
 
 public class CarInfomation : MonoBehaviour
 {
@@ -99,7 +100,7 @@ public class CarInfomation : MonoBehaviour
 
                 if (TORREREN_Helper.Instance.isLoginGPGS_AGC)
                 {
-                    TORREREN_Helper.Instance.FA_LogEvent("Buy_Vehicle", "BuyEquipments", GameManager.instance_.DefineCarSelect());
+                    TORREREN_Helper.Instance.FA_LogEvent(Defines.VEHICLE_BUY, Defines.VEHICLE_BUY_PNAME, GameManager.instance_.DefineCarSelect());
 
                     //---------All car Unlock Achievement------------------------
                     var lvCheck = GameManager.instance_.PlayerData.carDataList_.FindAll(c => c.carLV_ > 0);
@@ -116,7 +117,7 @@ public class CarInfomation : MonoBehaviour
         }
         else
         {
-            GameUIManager.instance_.SystemPopup.SetDialog("There are not enough points.", true);
+            GameUIManager.instance_.SystemPopup.SetDialog(Defines.POINT_ENOUGH, true);
         }
     }
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Common;
 
 public class CharacterObj : MonoBehaviour
 {
@@ -122,7 +123,7 @@ public class CharacterObj : MonoBehaviour
 
         if(m_char.carLV_ >= 5)
             carUpgradeEffect_[(int)HP_STATE.OVER_30].SetActive(true);
-        if (m_char.carLV_ >= 10)
+        if (m_char.carLV_ >= Defines.CAR_MAX_LEVEL)
             carUpgradeEffect_[(int)HP_STATE.OVER_END].SetActive(true);
     }
 
@@ -212,7 +213,7 @@ public class CharacterObj : MonoBehaviour
         // HP at or below zero logs the reason and moves the game to RESULT.
         if (this.hitPoint_ <= 0.0f)
         {
-            GOS_Helper.Instance.FA_LogEvent("Gameover_Reason", "GameoverReason", "Zero");
+            GOS_Helper.Instance.FA_LogEvent(Defines.GAMEOVER_REASON, Defines.GAMEOVER_REASON_PNAME, Defines.REASON_ZERO);
             GameManager.instance_.CurrentState(GameManager.GAME_STATE.RESULT);
         }
 
@@ -250,18 +251,18 @@ public class CharacterObj : MonoBehaviour
                 if (turnLeft_)
                 {
                     _move.x -= tempVelocity * Time.deltaTime;
-                    if ((currentLine_ * 1.7f) >= _move.x)
+                    if ((currentLine_ * Defines.MOVE_DISTANCE) >= _move.x)
                     {
-                        _move.x = 1.7f * currentLine_;
+                        _move.x = Defines.MOVE_DISTANCE * currentLine_;
                         isMove_ = false;
                     }
                 }
                 else
                 {
                     _move.x += tempVelocity * Time.deltaTime;
-                    if ((currentLine_ * 1.7f) <= _move.x)
+                    if ((currentLine_ * Defines.MOVE_DISTANCE) <= _move.x)
                     {
-                        _move.x = 1.7f * currentLine_;
+                        _move.x = Defines.MOVE_DISTANCE * currentLine_;
                         isMove_ = false;
                     }
                 }
@@ -297,13 +298,13 @@ public class CharacterObj : MonoBehaviour
 
     private void OnCollisionEnter(Collision _other)
     {
-        if (_other.gameObject.tag == "SCHANZE")
+        if (_other.gameObject.tag == Defines.TAG_SCHANZE)
         {
             jumpTime_ = Time.time;
             this.charAnimator_.SetTrigger("Jump");
         }
 
-        if(_other.gameObject.tag == "OBSTACLES01")
+        if(_other.gameObject.tag == Defines.TAG_OBSTACLES)
         {
             if(GameManager.instance_.PlayerData.vibration_)
             {

@@ -6,6 +6,7 @@ using System.IO;
 using GOSHelper;
 using DG.Tweening;
 using UnityStandardAssets.ImageEffects;
+using Common;
 
 public class GameManager : MonoBehaviour
 {
@@ -104,13 +105,13 @@ public class GameManager : MonoBehaviour
 	public int PlayCount_ = 0; // 플레이 횟수
 
 	[System.NonSerialized]
-	public string NowServer = "live";
+	public string NowServer = Defines.constServerName.Live;
 
 	public string URL_appConfig
 	{
 		get
 		{
-			if (NowServer.Equals("dev"))
+			if (NowServer.Equals(Defines.constServerName.Dev))
 				return "https://config.example/GlowWheels/DEV/config.json";
 			else
 				return "https://config.example/GlowWheels/LIVE/config.json";
@@ -226,7 +227,7 @@ public class GameManager : MonoBehaviour
 		for(int i = 0; i < musicLoader.JsonData_.Count; i++)
 		{
 			string soundName = musicLoader.GetMusicName(i);
-			SoundManager.s_Inst.AddClip("Sound/" + soundName);
+			SoundManager.s_Inst.AddClip(Defines.SOUND_FILE_PATH + soundName);
 			yield return null;
 		}
 
@@ -255,7 +256,7 @@ public class GameManager : MonoBehaviour
 
         if (0 == charObjList_.Count) {
             for(int i = 0; i < xmlCarData_.GetSize(); i++) {
-                GameObject objChar = Resources.Load(@"Prefabs/" + xmlCarData_.Get(i).cCarName) as GameObject;
+                GameObject objChar = Resources.Load(Defines.PREFAB_RESOURCE_PATH + xmlCarData_.Get(i).cCarName) as GameObject;
                 CharacterObj removeChar =  Instantiate(objChar).GetComponent<CharacterObj>();
                 removeChar.transform.name = xmlCarData_.Get(i).cCarName;
                 charObjList_.Add(removeChar);
@@ -311,7 +312,7 @@ public class GameManager : MonoBehaviour
                 charObj_.SetHP();
                 GameUIManager.instance_.GameUI();
                 charObj_.CarTrail(true);
-                GOS_Helper.Instance.FA_LogEvent("Game_Start", "GameStart", DefineCarSelect());
+                GOS_Helper.Instance.FA_LogEvent(Defines.GAME_START, Defines.GAME_START_PNAME, DefineCarSelect());
 				break;
 
 			case GAME_STATE.LOADING:
@@ -323,12 +324,12 @@ public class GameManager : MonoBehaviour
 				TerrainManager.instance_.ResetTerrain(false, false);
                 loadStartTime_ = Time.time;
                 musicStartTime_ = Time.time;
-                musicCurrnetTime_ = SoundManager.s_Inst.GetSoundTotalLength("Sound/" + musicName_);
+                musicCurrnetTime_ = SoundManager.s_Inst.GetSoundTotalLength(Defines.SOUND_FILE_PATH + musicName_);
 				break;
 
 			case GAME_STATE.PLAYING:
                 bDataLoaing = false;
-                SoundManager.s_Inst.PlayBGM("Sound/" + musicName_, false);
+                SoundManager.s_Inst.PlayBGM(Defines.SOUND_FILE_PATH + musicName_, false);
                 GameUIManager.instance_.TitleVisible();
                 musicStartTime_ = Time.time;
                 addDistance_ = charObj_.transform.position.z;
@@ -411,7 +412,7 @@ public class GameManager : MonoBehaviour
 
 			if(charObj_.transform.position.y < -7) 
 			{
-                GOS_Helper.Instance.FA_LogEvent("Gameover_Reason", "GameoverReason", "Fail");
+                GOS_Helper.Instance.FA_LogEvent(Defines.GAMEOVER_REASON, Defines.GAMEOVER_REASON_PNAME, Defines.REASON_FAIL);
                 CurrentState(GAME_STATE.RESULT);
 				return;
 			}
@@ -419,7 +420,7 @@ public class GameManager : MonoBehaviour
 		}
 		else if(GAME_STATE.LOADING == eCurrentState_) 
 		{
-			if(Time.time - loadStartTime_ > 1.0f) 
+			if(Time.time - loadStartTime_ > Defines.MUSIC_LOAD_DELAYTIME) 
 			{
 				CurrentState(GAME_STATE.PLAYING);
 			}
@@ -528,7 +529,7 @@ public class GameManager : MonoBehaviour
             } else if (!GameUIManager.POPUP.NONE.Equals(GameUIManager.instance_.CurrentPopup)) {
                 GameUIManager.instance_.AllClosePopup();
             } else {
-                GameUIManager.instance_.SystemPopup.SetDialog("Are you sure you want to quit the app?", false, true, () =>
+                GameUIManager.instance_.SystemPopup.SetDialog(Defines.APP_EXIT, false, true, () =>
                 {
                     Application.Quit();
                 });
@@ -537,7 +538,7 @@ public class GameManager : MonoBehaviour
 	}
 
 	void OnApplicationQuit() {
-		GOS_Helper.Instance.FA_LogEvent("App_Close");
+		GOS_Helper.Instance.FA_LogEvent(Defines.APPCLOSE);
     }
 
 	public void CameraDirection(bool _active) 
@@ -574,11 +575,11 @@ public class GameManager : MonoBehaviour
 
     public string DefineCarSelect() {
         switch(GetSelectCarData.cCarName) {
-            case "N330 GT": return "vehicle1";
-            case "N350 GT": return "vehicle2";
-            case "N370 GT": return "vehicle3";
+            case "N330 GT": return Defines.VEHICLE_1;
+            case "N350 GT": return Defines.VEHICLE_2;
+            case "N370 GT": return Defines.VEHICLE_3;
         }
-        return "vehicle1";
+        return Defines.VEHICLE_1;
     }
 
     private float movingPos_ = 0f;

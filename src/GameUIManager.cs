@@ -4,6 +4,7 @@ using GoogleMobileAds.Api;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
+using Common;
 
 public class GameUIManager : MonoBehaviour
 {
@@ -304,8 +305,8 @@ public class GameUIManager : MonoBehaviour
             if (magneticUI_.activeSelf == false)    magneticUI_.SetActive(true);
             // 마그네틱 체크
             float myTime = Time.time - (MagneticTime_ - GameManager.instance_.ResumeKeepTime);
-            imgMagnetic_.fillAmount = (3.5f - myTime) / 3.5f;
-            if (myTime > 3.5f)
+            imgMagnetic_.fillAmount = (Defines.MAGNETIC_KEEP_TIME - myTime) / Defines.MAGNETIC_KEEP_TIME;
+            if (myTime > Defines.MAGNETIC_KEEP_TIME)
             {
                 GameManager.instance_.CharacterIsMagnetic = false;
                 magneticUI_.SetActive(false);
@@ -392,7 +393,7 @@ public class GameUIManager : MonoBehaviour
         XMLNeonRacingCarDataDataSetEntity carDefulatData = GameManager.instance_.GetSelectCarData;
         GameData.CAR_DATA cardt = GameManager.instance_.PlayerData.carDataList_.Find(c => c.carName_ == carDefulatData.cCarName);
         // 레벨이 10까지 업그레이드 가능 1보다 적은 레벨은 없음
-        if (cardt.carLV_ < 10)
+        if (cardt.carLV_ < Defines.CAR_MAX_LEVEL)
         {
             upgradePopup_.gameObject.SetActive(true);
             upgradePopup_.UpdateUpgrade();
@@ -494,7 +495,7 @@ public class GameUIManager : MonoBehaviour
         // 차 잠금시 확인창 출력
         if (carInfo_.IsCarLock)
         {
-            SystemPopup.SetDialog("The car is locked and can not be played.", true, true);
+            SystemPopup.SetDialog(Defines.CAR_LOCK, true, true);
             return;
         }
         GameManager.instance_.GameStart();
@@ -550,7 +551,7 @@ public class GameUIManager : MonoBehaviour
         else
         {
 #if !UNITY_EDITOR
-            GOS_Helper.Instance.FA_LogEvent( "Pause_Choice", "PauseChoice", "Resume" );
+            GOS_Helper.Instance.FA_LogEvent( Defines.PAUSE_SELECT, Defines.PAUSE_SELECT_PNAME, Defines.PAUSE_RESUME );
 #endif
             PopupUI(POPUP.NONE);
         }
@@ -562,7 +563,7 @@ public class GameUIManager : MonoBehaviour
     public void OnClickHome()
     {
 #if !UNITY_EDITOR
-        GOS_Helper.Instance.FA_LogEvent( "Pause_Choice", "PauseChoice", "Home" );
+        GOS_Helper.Instance.FA_LogEvent( Defines.PAUSE_SELECT, Defines.PAUSE_SELECT_PNAME, Defines.PAUSE_HOME );
 #endif
         GameManager.instance_.CurrentState(GameManager.GAME_STATE.READY);
     }

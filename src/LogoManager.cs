@@ -4,6 +4,7 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Common;
 
 public class LogoManager : MonoBehaviour
 {
@@ -132,7 +133,7 @@ public class LogoManager : MonoBehaviour
         // The user ID is set only when a guest ID exists.
         if (GOS_Helper.Instance.PP_GuestID.Length > 0)
             GOS_Helper.Instance.FA_SetUserId(GOS_Helper.Instance.PP_GuestID);
-        GOS_Helper.Instance.FA_LogEvent("App_Open");
+        GOS_Helper.Instance.FA_LogEvent(Defines.APPOPEN);
         
     }
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Common;
 
 /// <summary>
 /// Spawns pooled blocks ahead of the player at random spacing that tightens as distance grows.
@@ -22,7 +23,7 @@ public class RandomBulletSystem : MonoBehaviour
 
     public void InitCreateSystem()
     {
-        launchVehicleResource_ = Resources.Load<BlockObject>("Prefabs/block");
+        launchVehicleResource_ = Resources.Load<BlockObject>(Defines.PREFAB_RESOURCE_PATH + Defines.RESOURCE_LAUNCH_OBJECT);
         launchVehicleList_.Clear();
         visibleObjList_.Clear();
 

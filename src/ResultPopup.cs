@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Common;
 
 public class ResultPopup : MonoBehaviour
 {
@@ -41,7 +42,7 @@ public class ResultPopup : MonoBehaviour
         TORREREN_Helper.Instance.FA_LogEvent("Game_Result");
         AllVisibleBtn(true);
 
-        TORREREN_Helper.Instance.FA_LogEvent("Play_Music_Count", "Last_Stage", TerrainManager.instance_.MusicCount);
+        TORREREN_Helper.Instance.FA_LogEvent(Defines.PLAY_MUSIC_COUNT, Defines.PLAY_MUSIC_COUNT_PNAME, TerrainManager.instance_.MusicCount);
 
         int combo = GameUIManager.instance_.MaxComboCount;
         int boost = GameUIManager.instance_.GetObjectCount;
@@ -54,7 +55,7 @@ public class ResultPopup : MonoBehaviour
         score_ += (int)(score_ * (double.Parse(GameManager.instance_.GetSelectCarData.cAddScore) / 100f));
 
         //Score
-        TORREREN_Helper.Instance.FA_LogEvent("Score", "Score_", score_);
+        TORREREN_Helper.Instance.FA_LogEvent(Defines.SCORE, Defines.SCORE_PNAME, score_);
 
         bool bestScoreOn = false;
         
@@ -63,7 +64,7 @@ public class ResultPopup : MonoBehaviour
         {
             GameManager.instance_.PlayerData.bestScore_ = score_;
             bestScoreOn = true;
-            TORREREN_Helper.Instance.FA_LogEvent("Highest_Score", "HighestScore", score_);
+            TORREREN_Helper.Instance.FA_LogEvent(Defines.BEST_SCORE, Defines.BEST_SCORE_PNAME, score_);
 
             if (TORREREN_Helper.Instance.isLoginGPGS_AGC)
             {
@@ -75,7 +76,7 @@ public class ResultPopup : MonoBehaviour
         if (GameManager.instance_.PlayerData.bestMaxCombo_ < combo)
         {
             GameManager.instance_.PlayerData.bestMaxCombo_ = combo;
-            TORREREN_Helper.Instance.FA_LogEvent("Highest_Combo", "HighestCombo", combo);
+            TORREREN_Helper.Instance.FA_LogEvent(Defines.BEST_COMBO, Defines.BEST_COMBO_PNAME, combo);
 
             if (TORREREN_Helper.Instance.isLoginGPGS_AGC)
             {
@@ -165,7 +166,7 @@ public class ResultPopup : MonoBehaviour
         GameData.CAR_DATA carDT = GameManager.instance_.PlayerData.carDataList_.Find(c => c.carName_ == GameManager.instance_.GetSelectCarData.cCarName);
 
         // max level check
-        if (carDT.carLV_ == 10)
+        if (carDT.carLV_ == Defines.CAR_MAX_LEVEL)
         {
             upgradeDisable_.SetActive(true);
             upgradePoint_.text = "MAX";
@@ -233,7 +234,7 @@ public class ResultPopup : MonoBehaviour
                 //------------------car upgrade achievement---------------------------
                 if (TORREREN_Helper.Instance.isLoginGPGS_AGC && PlayerPrefs.HasKey("FirstUpgrade"))
                 {
-                    TORREREN_Helper.Instance.FA_LogEvent("Vehicle_Upgrade", "Upgrade", GameManager.instance_.DefineCarSelect());
+                    TORREREN_Helper.Instance.FA_LogEvent(Defines.UPGRADE, Defines.UPGRADE_PNAME, GameManager.instance_.DefineCarSelect());
                     if (PlayerPrefs.GetInt("FirstUpgrade") == 0)
                     {
                         TORREREN_Helper.Instance.GPGS_AGC_UnlockAchievement("<ACHIEVEMENT_FIRST_UPGRADE_ID>", 100f);
@@ -241,7 +242,7 @@ public class ResultPopup : MonoBehaviour
                     }
                     else
                     {
-                        var lvCheck = GameManager.instance_.PlayerData.carDataList_.FindAll(c => c.carLV_ == 10);
+                        var lvCheck = GameManager.instance_.PlayerData.carDataList_.FindAll(c => c.carLV_ == Defines.CAR_MAX_LEVEL);
                         // Every car in the list must be at level 10.
                         if (lvCheck.Count == GameManager.instance_.PlayerData.carDataList_.Count)
                         {
@@ -261,19 +262,19 @@ public class ResultPopup : MonoBehaviour
 
     public void OnClickLobby()
     {
-        TORREREN_Helper.Instance.FA_LogEvent("Result_Choice", "Choice", "Lobby");
+        TORREREN_Helper.Instance.FA_LogEvent(Defines.RESULT_SELECT, Defines.RESULT_SELECT_PNAME, Defines.RESULT_LOBBY);
         GameManager.instance_.CurrentState(GameManager.GAME_STATE.READY);
     }
 
     public void OnClickRestart()
     {
-        TORREREN_Helper.Instance.FA_LogEvent("Result_Choice", "Choice", "Restart");
+        TORREREN_Helper.Instance.FA_LogEvent(Defines.RESULT_SELECT, Defines.RESULT_SELECT_PNAME, Defines.RESULT_RESTART);
         GameManager.instance_.CurrentState(GameManager.GAME_STATE.RESTART);
     }
 
     public void OnClickAds()
     {
-        TORREREN_Helper.Instance.FA_LogEvent("Result_Choice", "Choice", "Advertisment");
+        TORREREN_Helper.Instance.FA_LogEvent(Defines.RESULT_SELECT, Defines.RESULT_SELECT_PNAME, Defines.RESULT_ADS);
         LoadingManager.instance_.Loading();
         if (TORREREN_Helper.Instance.isVideoAdsAble)
         {
@@ -281,7 +282,7 @@ public class ResultPopup : MonoBehaviour
 
                 if (_result == true)
                 {
-                    TORREREN_Helper.Instance.FA_LogEvent("Double_Advertisment_Complete");
+                    TORREREN_Helper.Instance.FA_LogEvent(Defines.ADS_COMPLETE);
                     GameManager.instance_.PlayerData.currentPoint_ += score_;
                     GameManager.instance_.SavePlayerData(false);
                     UpgradeUpdate();

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Common;
 
 /// <summary>
 /// Recycled road segment of random length, optionally carrying a ramp, with left and right beat
@@ -101,24 +102,24 @@ public class TerrainBlock : MonoBehaviour
         {
             strPlayAnimName = "NormalIdle";
         }
-        else if (_Combo < 30)
+        else if (_Combo < Defines.COMBO_1)
         {
             strPlayAnimName = "NormalBit";
         }
-        else if (_Combo == 30)
+        else if (_Combo == Defines.COMBO_1)
         {
             strPlayAnimName = "ComboState";
             TerrainManager.instance_.updateStopAnimation = true;
         }
-        else if (_Combo > 30 && _Combo < 50)
+        else if (_Combo > Defines.COMBO_1 && _Combo < Defines.COMBO_2)
         {
             strPlayAnimName = "ComboBit";
         }
-        else if (_Combo == 50)
+        else if (_Combo == Defines.COMBO_2)
         {
             strPlayAnimName = "100ComboState";
         }
-        else if (_Combo > 50)
+        else if (_Combo > Defines.COMBO_2)
         {
             strPlayAnimName = "100ComboBit";
         }

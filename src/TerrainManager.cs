@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Common;
 
 /// <summary>
 /// Owns the recycled road, background, pooled note items and the obstacle spawner, and places notes
@@ -100,7 +101,7 @@ public class TerrainManager : MonoBehaviour
 
         for (int i = 0; i < 2; i++)
         {
-            loopBottomBack_[i] = CreatePositionObject(bottomBackground_, backgroundParent_.transform, new Vector3(0.0f,0.0f, i * 60)).GetComponent<TerrainBlock>();
+            loopBottomBack_[i] = CreatePositionObject(bottomBackground_, backgroundParent_.transform, new Vector3(0.0f,0.0f, i * Defines.BACKGROUND_OBJ_DISTANCE)).GetComponent<TerrainBlock>();
         }
 
         // Leading entry with zero length keeps the list non-empty; TerrainUpdate drops the head
@@ -170,7 +171,7 @@ public class TerrainManager : MonoBehaviour
 
             for (int i = 0; i < loopBottomBack_.Length; i++)
             {
-                ObjectZAxis(loopBottomBack_[i].transform, i * 60, false, 0);
+                ObjectZAxis(loopBottomBack_[i].transform, i * Defines.BACKGROUND_OBJ_DISTANCE, false, 0);
                 loopBottomBack_[i].BitAnimation(0);
             }
 
@@ -281,7 +282,7 @@ public class TerrainManager : MonoBehaviour
 
     public void TerrainUpdate(Vector3 _cPos)
     {
-        currentDistance_ = _cPos.z - 4;
+        currentDistance_ = _cPos.z - Defines.CHARACTER_START_NODE;
 
         for (int i = 0; i < loopRoadBack_.Length; i++)
         {
@@ -313,9 +314,9 @@ public class TerrainManager : MonoBehaviour
         {
             // Background tiles of 60 jump ahead by 120 once they fall behind the last 60-unit
             // boundary.
-            if (loopBottomBack_[i].transform.localPosition.z < (int)(_cPos.z / 60) * 60)
+            if (loopBottomBack_[i].transform.localPosition.z < (int)(_cPos.z / Defines.BACKGROUND_OBJ_DISTANCE) * Defines.BACKGROUND_OBJ_DISTANCE)
             {
-                ObjectZAxis(loopBottomBack_[i].transform, (60 * loopBottomBack_.Length), true, 0);
+                ObjectZAxis(loopBottomBack_[i].transform, (Defines.BACKGROUND_OBJ_DISTANCE * loopBottomBack_.Length), true, 0);
             }
         }
 
@@ -343,7 +344,7 @@ public class TerrainManager : MonoBehaviour
         // Attribute value 1 is the bottom road, which sits lower at -4.5.
         if(_yAxisMove == 1)
         {
-            vec.y = -4.5f;
+            vec.y = Defines.ROAD_BOTTOM_POSITION;
         }
 
         _trans.localPosition = vec;
@@ -414,7 +415,7 @@ public class TerrainManager : MonoBehaviour
                 }
                     
 
-                if (obj.gameObject.transform.localPosition.z - 4 < _distance + 1.5f && !obj.IsCrash && isFindLine)
+                if (obj.gameObject.transform.localPosition.z - Defines.CHARACTER_START_NODE < _distance + 1.5f && !obj.IsCrash && isFindLine)
                 {
                     obj.ActiveMagnetic();
                 }
@@ -422,7 +423,7 @@ public class TerrainManager : MonoBehaviour
 
             // Passing an uncollected item resets animation and costs 0.5 combo once; z of 0 marks
             // a parked pool item.
-            if (obj.gameObject.transform.localPosition.z - 4 < _distance - 1.5f && !obj.IsCrash)
+            if (obj.gameObject.transform.localPosition.z - Defines.CHARACTER_START_NODE < _distance - 1.5f && !obj.IsCrash)
             {
                 if (obj.gameObject.transform.localPosition.z != 0)
                 {
@@ -433,7 +434,7 @@ public class TerrainManager : MonoBehaviour
             }
 
             // Items 10 behind are returned to the pool.
-            if (obj.gameObject.transform.localPosition.z - 4 < _distance - 10.0f)
+            if (obj.gameObject.transform.localPosition.z - Defines.CHARACTER_START_NODE < _distance - 10.0f)
             {
                 obj.SpareReturnObject();
             }
@@ -519,7 +520,7 @@ public class TerrainManager : MonoBehaviour
 
                 if (nfault == 1)
                 {
-                    fVisiblePosY = -4.5f;
+                    fVisiblePosY = Defines.ROAD_BOTTOM_POSITION;
                     if (ObjectLineFixed(rvalue, nVisibleLine))
                     {
                         nVisibleLine = 0;
@@ -556,9 +557,9 @@ public class TerrainManager : MonoBehaviour
         {
             NOTEDATA Note = blockDistanceList_[i];
 
-            if (Note.currentline_ + transform.position.z + 3 < _pos)
+            if (Note.currentline_ + transform.position.z + Defines.ROAD_BLANK_DISTANCE < _pos)
             {
-                if (Note.currentline_ + Note.position_ + transform.position.z - 3 > _pos)
+                if (Note.currentline_ + Note.position_ + transform.position.z - Defines.ROAD_BLANK_DISTANCE > _pos)
                 {
                     return Note.line_;
                 }

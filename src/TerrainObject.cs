@@ -1,4 +1,5 @@
 using UnityEngine;
+using Common;
 
 public class TerrainObject : MonoBehaviour
 {
@@ -55,7 +56,7 @@ public class TerrainObject : MonoBehaviour
 
         // Overwritten in VisibleObject, which derives the value from the note count each time the
         // object is shown.
-        hpValue_ = 1.5f;
+        hpValue_ = Defines.ITEM_VALUE;
         objEffect_.SetActive(false);
     }
 
@@ -124,7 +125,7 @@ public class TerrainObject : MonoBehaviour
     private void OnTriggerEnter(Collider _other)
     {
         // Once per showing: isCrash_ is cleared when the object is shown or returned.
-        if (_other.tag == "Player" && !isCrash_)
+        if (_other.tag == Defines.TAG_PLAYER && !isCrash_)
         {
             // The GetItem trigger fires after a short delay, and that method returns the object to
             // the pool 0.7 s later.

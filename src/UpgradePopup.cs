@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using Common;
 
 public class UpgradePopup : MonoBehaviour
 {
@@ -69,7 +70,7 @@ public class UpgradePopup : MonoBehaviour
         if( GOS_Helper.Instance.isLoginGPGS_AGC && PlayerPrefs.HasKey( "FirstUpgrade" ) )
         {
             // 업그레이드 로그
-            GOS_Helper.Instance.FA_LogEvent( "Vehicle_Upgrade", "Upgrade", GameManager.instance_.DefineCarSelect() );
+            GOS_Helper.Instance.FA_LogEvent( Defines.UPGRADE, Defines.UPGRADE_PNAME, GameManager.instance_.DefineCarSelect() );
             if( PlayerPrefs.GetInt( "FirstUpgrade" ) == 0 )
             {
                 GOS_Helper.Instance.GPGS_AGC_UnlockAchievement( "YOUR_ACHIEVEMENT_FIRST_UPGRADE_ID", 100f );
@@ -77,7 +78,7 @@ public class UpgradePopup : MonoBehaviour
             }
             else
             {
-                List<GameData.CAR_DATA> findResult = GameManager.instance_.PlayerData.carDataList_.FindAll( c => c.carLV_ == 10 );
+                List<GameData.CAR_DATA> findResult = GameManager.instance_.PlayerData.carDataList_.FindAll( c => c.carLV_ == Defines.CAR_MAX_LEVEL );
                 if( findResult.Count == GameManager.instance_.PlayerData.carDataList_.Count )
                 {
                     GOS_Helper.Instance.GPGS_AGC_UnlockAchievement( "YOUR_ACHIEVEMENT_ALL_CARS_MAX_ID", 100f );
@@ -89,7 +90,7 @@ public class UpgradePopup : MonoBehaviour
         }
         else
         {
-            GameUIManager.instance_.SystemPopup.SetDialog("There are not enough points.", true);
+            GameUIManager.instance_.SystemPopup.SetDialog(Defines.POINT_ENOUGH, true);
         }
         
     }

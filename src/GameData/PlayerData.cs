@@ -48,7 +48,7 @@ namespace GameData
                 {
                     // Level 10 is the cap: a car at 10 or above is left as it is and the call
                     // returns false.
-                    if (carDataList_[count].carLV_ < 10)//もしMAXLV10以下ならば
+                    if (carDataList_[count].carLV_ < Common.Defines.CAR_MAX_LEVEL)//もしMAXLV10以下ならば
                     {
                         CAR_DATA _car = new CAR_DATA();
                         _car.carName_ = _carName;
