@@ -96,7 +96,7 @@ public class CarInfomation : MonoBehaviour
                 GameManager.instance_.PlayerData.currentPoint_ -= carPrice;
                 GameManager.instance_.SavePlayerData(false);
                 SetCarInformation();
-                GameUIManager.instance_.UpdateLoobyUI();
+                GameUIManager.instance_.UpdateLobbyUI();
 
                 if (TORREREN_Helper.Instance.isLoginGPGS_AGC)
                 {

@@ -96,10 +96,10 @@ public class CharacterObj : MonoBehaviour
     /// </summary>
     public void SetHP()
     {
-        GameData.CAR_DATA m_char = GameManager.instance_.PlayerData.carDataList_.Find(c => c.carName_ == GameManager.instance_.GetSelectCarData.cCarName);
+        GameData.CAR_DATA carData = GameManager.instance_.PlayerData.carDataList_.Find(c => c.carName_ == GameManager.instance_.GetSelectCarData.cCarName);
         int defaultValue = (int)double.Parse(GameManager.instance_.GetSelectCarData.cDefaultHP);
         int upgradeValue = (int)double.Parse(GameManager.instance_.GetSelectCarData.cUpgradeHP);
-        this.maxhitPoint_ = defaultValue + (m_char.carLV_ - 1) * upgradeValue;
+        this.maxhitPoint_ = defaultValue + (carData.carLV_ - 1) * upgradeValue;
         this.currentHitpoint_ = this.hitPoint_ = this.maxhitPoint_;
         CarEffectUpdate();
     }
@@ -116,14 +116,14 @@ public class CharacterObj : MonoBehaviour
             carUpgradeEffect_[i].SetActive(false);
         }
 
-        GameData.CAR_DATA m_char = GameManager.instance_.PlayerData.carDataList_.Find(c => c.carName_ == GameManager.instance_.GetSelectCarData.cCarName);
+        GameData.CAR_DATA carData = GameManager.instance_.PlayerData.carDataList_.Find(c => c.carName_ == GameManager.instance_.GetSelectCarData.cCarName);
 
-        if (m_char.carLV_ >= 2)
+        if (carData.carLV_ >= 2)
             carUpgradeEffect_[(int)HP_STATE.OVER_70].SetActive(true);
 
-        if(m_char.carLV_ >= 5)
+        if(carData.carLV_ >= 5)
             carUpgradeEffect_[(int)HP_STATE.OVER_30].SetActive(true);
-        if (m_char.carLV_ >= Defines.CAR_MAX_LEVEL)
+        if (carData.carLV_ >= Defines.CAR_MAX_LEVEL)
             carUpgradeEffect_[(int)HP_STATE.OVER_END].SetActive(true);
     }
 
@@ -169,7 +169,7 @@ public class CharacterObj : MonoBehaviour
         }
     }
 
-    public void CharcaterUpdate()
+    public void CharacterUpdate()
     {
         // Input is still read while stopped or dead, so a touch that begins then is tracked;
         // movement and HP stay unchanged.
@@ -186,7 +186,7 @@ public class CharacterObj : MonoBehaviour
 
         if (this.addHitPoint_ < 0.0f)
         {
-            this.hitPoint_ -= tempAddHP; ;
+            this.hitPoint_ -= tempAddHP;
             this.addHitPoint_ += tempAddHP;
             if (this.addHitPoint_ >= 0.0f)
             {
@@ -195,7 +195,7 @@ public class CharacterObj : MonoBehaviour
         }
         else if (this.addHitPoint_ > 0.0f)
         {
-            this.hitPoint_ += tempAddHP; ;
+            this.hitPoint_ += tempAddHP;
             this.addHitPoint_ -= tempAddHP;
             if (this.addHitPoint_ <= 0.0f)
             {
@@ -219,7 +219,6 @@ public class CharacterObj : MonoBehaviour
 
         InputProcess();
 
-        float tempVelocity = boatVelocity_;
         Vector3 _move = this.transform.localPosition;
         // Lane n sits at x = 1.7 × n, so lanes -1, 0 and 1 are at -1.7, 0 and 1.7. Sideways speed
         // equals forward speed, and the boat snaps to the lane once it reaches or passes it.
@@ -229,7 +228,7 @@ public class CharacterObj : MonoBehaviour
             {
                 if (turnLeft_)
                 {
-                    _move.x -= tempVelocity * Time.deltaTime;
+                    _move.x -= boatVelocity_ * Time.deltaTime;
                     if (_move.x < 0.0f)
                     {
                         _move.x = 0.0f;
@@ -238,7 +237,7 @@ public class CharacterObj : MonoBehaviour
                 }
                 else
                 {
-                    _move.x += tempVelocity * Time.deltaTime;
+                    _move.x += boatVelocity_ * Time.deltaTime;
                     if (_move.x > 0.0f)
                     {
                         _move.x = 0.0f;
@@ -250,7 +249,7 @@ public class CharacterObj : MonoBehaviour
             {
                 if (turnLeft_)
                 {
-                    _move.x -= tempVelocity * Time.deltaTime;
+                    _move.x -= boatVelocity_ * Time.deltaTime;
                     if ((currentLine_ * Defines.MOVE_DISTANCE) >= _move.x)
                     {
                         _move.x = Defines.MOVE_DISTANCE * currentLine_;
@@ -259,7 +258,7 @@ public class CharacterObj : MonoBehaviour
                 }
                 else
                 {
-                    _move.x += tempVelocity * Time.deltaTime;
+                    _move.x += boatVelocity_ * Time.deltaTime;
                     if ((currentLine_ * Defines.MOVE_DISTANCE) <= _move.x)
                     {
                         _move.x = Defines.MOVE_DISTANCE * currentLine_;
@@ -322,7 +321,7 @@ public class CharacterObj : MonoBehaviour
             case BOAT_MOTION.LEFT:
                 {
                     // eBoatMotion_ is still set below even when the lane change is refused.
-                    if (TurnAniEvent(left_: true))
+                    if (TurnAniEvent(_left: true))
                     {
                         this.isMove_ = true;
                         this.charAnimator_.SetTrigger("Left");
@@ -427,10 +426,10 @@ public class CharacterObj : MonoBehaviour
     /// Lanes run from -1 to 1. currentLine_ changes here before the move starts; at an edge it
     /// returns false, but turnLeft_ is still set.
     /// </summary>
-    public bool TurnAniEvent(bool left_ = false)
+    public bool TurnAniEvent(bool _left = false)
     {
-        turnLeft_ = left_;
-        if (left_ == true)
+        turnLeft_ = _left;
+        if (_left == true)
         {
             if (currentLine_ <= -1)
             {

@@ -25,11 +25,11 @@ public class GameManager : MonoBehaviour
 
 	#region Inspector
 
-	[SerializeField] private UnityEngine.GameObject CharacterNode;
-	[SerializeField] private UnityEngine.GameObject DummyCarNode;
+	[SerializeField] private GameObject CharacterNode;
+	[SerializeField] private GameObject DummyCarNode;
 
-	[SerializeField] private UnityEngine.Camera mainCamera;
-	[SerializeField] private UnityEngine.Animator cameraAnimator_;
+	[SerializeField] private Camera mainCamera;
+	[SerializeField] private Animator cameraAnimator_;
 
 	#endregion
 
@@ -47,7 +47,7 @@ public class GameManager : MonoBehaviour
 	#region Private
 	
 	private CharacterObj charObj_;
-	public UnityEngine.Transform CharacterTransform { get { return charObj_.transform; } }
+	public Transform CharacterTransform { get { return charObj_.transform; } }
 	public int CurrentCharLine { get { return charObj_.CurrentLine; } }
 	public CharacterObj MainChar { get { return this.charObj_; } } 
 
@@ -66,7 +66,7 @@ public class GameManager : MonoBehaviour
 	private float playTime_ = 0.0f;
 	private float playStartTime_ = 0.0f;
 	private float musicStartTime_ = 0.0f;
-	private float musicCurrnetTime_ = 0.0f;
+	private float musicCurrentTime_ = 0.0f;
     private float loadStartTime_ = 0.0f;
 
     public float MusicPlayTime { get { return musicStartTime_; } }
@@ -74,7 +74,7 @@ public class GameManager : MonoBehaviour
 
 	private float resumeKeepTime_ = 0.0f;
 	public float ResumeKeepTime { get { return resumeKeepTime_; } }
-	public float MusicTime { get { return this.musicCurrnetTime_; } }
+	public float MusicTime { get { return this.musicCurrentTime_; } }
 
 	public float CharVelocity { get { return charObj_.BoatVelocity; } }
 	public float AddPlayDistance { get { return addDistance_; } }
@@ -195,10 +195,10 @@ public class GameManager : MonoBehaviour
 			if (_result)
 			{
 				string param = GOSHelper.MiniJSON.Json.Serialize(_data);
-				var skelData = SimpleJSON.JSON.Parse(param);
-				playerData_.moreGame_ = int.Parse(skelData[0]["moregame"].Value);
-				playerData_.Review_ = int.Parse(skelData[0]["Review"].Value);
-				playerData_.interad_ = int.Parse(skelData[0]["interad"].Value);
+				var configData = SimpleJSON.JSON.Parse(param);
+				playerData_.moreGame_ = int.Parse(configData[0]["moregame"].Value);
+				playerData_.Review_ = int.Parse(configData[0]["Review"].Value);
+				playerData_.interad_ = int.Parse(configData[0]["interad"].Value);
 				bAppconfig = true;
 			}
 			else
@@ -248,7 +248,7 @@ public class GameManager : MonoBehaviour
 		addDistance_ = 0.0f;
 
 		musicStartTime_ = 0.0f;
-		musicCurrnetTime_ = 0.0f;
+		musicCurrentTime_ = 0.0f;
 
         resumeKeepTime_ = 0.0f;
         resume_ = false;
@@ -257,18 +257,18 @@ public class GameManager : MonoBehaviour
         if (0 == charObjList_.Count) {
             for(int i = 0; i < xmlCarData_.GetSize(); i++) {
                 GameObject objChar = Resources.Load(Defines.PREFAB_RESOURCE_PATH + xmlCarData_.Get(i).cCarName) as GameObject;
-                CharacterObj removeChar =  Instantiate(objChar).GetComponent<CharacterObj>();
-                removeChar.transform.name = xmlCarData_.Get(i).cCarName;
-                charObjList_.Add(removeChar);
+                CharacterObj newChar =  Instantiate(objChar).GetComponent<CharacterObj>();
+                newChar.transform.name = xmlCarData_.Get(i).cCarName;
+                charObjList_.Add(newChar);
                 
                 if (i == selectCar_) {
-                    charObj_ = removeChar;
+                    charObj_ = newChar;
                     charObj_.transform.SetParent(CharacterNode.transform);
                 }else {
-                    removeChar.InitBoat();
-                    removeChar.transform.SetParent(DummyCarNode.transform);
-                    removeChar.transform.localPosition = new Vector3(0,0,-10);
-                    removeChar.gameObject.SetActive(false);
+                    newChar.InitBoat();
+                    newChar.transform.SetParent(DummyCarNode.transform);
+                    newChar.transform.localPosition = new Vector3(0,0,-10);
+                    newChar.gameObject.SetActive(false);
                 }
             }
         }
@@ -319,16 +319,16 @@ public class GameManager : MonoBehaviour
 				if(0.0f == addDistance_) { charObj_.BoatSpeedUP(0.0f); }
                 else { charObj_.BoatSpeedUP(.7f); }
 
-                bDataLoaing = true;
+                bDataLoading = true;
                 MusicChangeFunction();
 				TerrainManager.instance_.ResetTerrain(false, false);
                 loadStartTime_ = Time.time;
                 musicStartTime_ = Time.time;
-                musicCurrnetTime_ = SoundManager.s_Inst.GetSoundTotalLength(Defines.SOUND_FILE_PATH + musicName_);
+                musicCurrentTime_ = SoundManager.s_Inst.GetSoundTotalLength(Defines.SOUND_FILE_PATH + musicName_);
 				break;
 
 			case GAME_STATE.PLAYING:
-                bDataLoaing = false;
+                bDataLoading = false;
                 SoundManager.s_Inst.PlayBGM(Defines.SOUND_FILE_PATH + musicName_, false);
                 GameUIManager.instance_.TitleVisible();
                 musicStartTime_ = Time.time;
@@ -353,9 +353,9 @@ public class GameManager : MonoBehaviour
 				else
 				{
 					SoundManager.s_Inst.SoundResume();
-					musicCurrnetTime_ += (Time.time - resumeKeepTime_);
+					musicCurrentTime_ += (Time.time - resumeKeepTime_);
 
-                    if (bDataLoaing) {
+                    if (bDataLoading) {
 						CurrentState(GAME_STATE.PLAYING);
 					}else {
 						this.eCurrentState_ = GAME_STATE.PLAYING;
@@ -386,7 +386,7 @@ public class GameManager : MonoBehaviour
 
 		if(GAME_STATE.PLAYING == eCurrentState_ || GAME_STATE.LOADING == eCurrentState_) 
 		{
-			charObj_.CharcaterUpdate();
+			charObj_.CharacterUpdate();
 			TerrainManager.instance_.TerrainUpdate(charObj_.transform.position);
 		}
 
@@ -404,7 +404,7 @@ public class GameManager : MonoBehaviour
 				restart_ = false;
 			}
 
-			if(Time.time - musicStartTime_ > musicCurrnetTime_) 
+			if(Time.time - musicStartTime_ > musicCurrentTime_) 
 			{
 				CurrentState(GAME_STATE.LOADING);
 				return;
@@ -501,7 +501,7 @@ public class GameManager : MonoBehaviour
 
 
 	// 배경음악 변경함수
-	private bool bDataLoaing = false;
+	private bool bDataLoading = false;
 	private void MusicChangeFunction()
 	{
 		SoundManager.s_Inst.StopBGM();
@@ -658,7 +658,7 @@ public class GameManager : MonoBehaviour
         if(playerData_.Review_ !=0 && PlayCount_ % playerData_.Review_ == 0 && playerData_.isReview_ == false && reviewLater_ == false) // 리뷰
         {
             GameUIManager.instance_.ReviewPopup();
-            GameUIManager.instance_.ResultDisibleBtn();
+            GameUIManager.instance_.ResultDisableBtn();
             return;
         }
 
@@ -669,7 +669,7 @@ public class GameManager : MonoBehaviour
                 GOS_Helper.Instance.FA_LogEvent("View_MoreGame");
                 GOS_Helper.Instance.ShowPopup_MoreGame();
             }
-            GameUIManager.instance_.ResultDisibleBtn();
+            GameUIManager.instance_.ResultDisableBtn();
 
             return;
         }
@@ -681,11 +681,11 @@ public class GameManager : MonoBehaviour
                 GOS_Helper.Instance.FA_LogEvent("View_InterAds");
                 GOS_Helper.Instance.ShowInterAds();
             }
-            GameUIManager.instance_.ResultDisibleBtn();
+            GameUIManager.instance_.ResultDisableBtn();
 
             return;
         }
-        GameUIManager.instance_.ResultDisibleBtn();
+        GameUIManager.instance_.ResultDisableBtn();
 
     }
 }

@@ -153,9 +153,9 @@ public class GameUIManager : MonoBehaviour
         // 오브젝트 갯수 초기화
         getObjectCnt_ = maxComboCnt_ = 0;
         ComboCountReset(0);
-        ScoreText_.text = string.Format("0");
+        ScoreText_.text = "0";
         // 싱글 UI 초기화
-        UpdateLoobyUI();
+        UpdateLobbyUI();
         // HP Bar 초기화
         hpbarUI_.ResetHPBar();
         // 현재 팝업상태 초기화
@@ -172,7 +172,7 @@ public class GameUIManager : MonoBehaviour
     /// <summary>
     /// 로비 UI 업데이트
     /// </summary>
-    public void UpdateLoobyUI()
+    public void UpdateLobbyUI()
     {
         // 포인트체크
         if (GameManager.instance_.PlayerData.currentPoint_ > 1000 || GameManager.instance_.PlayerData.currentPoint_ < -1000)
@@ -194,8 +194,7 @@ public class GameUIManager : MonoBehaviour
     {
         if(ComboCnt_ >= 10)
         {
-            int temp = (int)(ComboCnt_ * 0.14f);
-            StartCoroutine("ShowComboBonus", temp);
+            StartCoroutine("ShowComboBonus", (int)(ComboCnt_ * 0.14f));
         }
         ComboBonusStart_.SetActive(false);
         ComboCnt_ = 0;
@@ -217,7 +216,7 @@ public class GameUIManager : MonoBehaviour
             getObjectCnt_ += _bonus;
             ScoreText_.text = string.Format("{0:0}", getObjectCnt_);
             yield return new WaitForSeconds(1.5f);
-            ScoreBonusObj_.gameObject.SetActive(false);
+            ScoreBonusObj_.SetActive(false);
         }
     }
 
@@ -281,8 +280,7 @@ public class GameUIManager : MonoBehaviour
         if (GameManager.instance_.CurrentGameState == GameManager.GAME_STATE.PLAYING &&
             Time.time - fTime_ > 1.0f)
         {
-            var temp = TerrainManager.instance_.NoteCount* 0.05f;
-            GameManager.instance_.CharacterHPDrop(-temp);
+            GameManager.instance_.CharacterHPDrop(-TerrainManager.instance_.NoteCount * 0.05f);
             fTime_ = Time.time;
         }
     }
@@ -298,10 +296,10 @@ public class GameUIManager : MonoBehaviour
         if (GameManager.instance_.CharacterIsMagnetic)
         {
             // 캐릭터의 위치를 받아서 해당 위치에 타이머를 설정하여 작동시킨다.
-            Vector3 temp = GameManager.instance_.MainCamera.WorldToScreenPoint(GameManager.instance_.CharacterTransform.position);
-            temp.x -= 8f;
-            temp.y -= 15f;
-            magneticUI_.transform.position = temp;
+            Vector3 screenPos = GameManager.instance_.MainCamera.WorldToScreenPoint(GameManager.instance_.CharacterTransform.position);
+            screenPos.x -= 8f;
+            screenPos.y -= 15f;
+            magneticUI_.transform.position = screenPos;
             if (magneticUI_.activeSelf == false)    magneticUI_.SetActive(true);
             // 마그네틱 체크
             float myTime = Time.time - (MagneticTime_ - GameManager.instance_.ResumeKeepTime);
@@ -320,7 +318,7 @@ public class GameUIManager : MonoBehaviour
     /// <summary>
     /// 결과창 버튼 비활성화
     /// </summary>
-    public void ResultDisibleBtn()
+    public void ResultDisableBtn()
     {
         resultPopup_.AllVisibleBtn(false);
     }
@@ -390,8 +388,8 @@ public class GameUIManager : MonoBehaviour
             return;
         }
         //      업그레이드창
-        XMLNeonRacingCarDataDataSetEntity carDefulatData = GameManager.instance_.GetSelectCarData;
-        GameData.CAR_DATA cardt = GameManager.instance_.PlayerData.carDataList_.Find(c => c.carName_ == carDefulatData.cCarName);
+        XMLNeonRacingCarDataDataSetEntity carDefaultData = GameManager.instance_.GetSelectCarData;
+        GameData.CAR_DATA cardt = GameManager.instance_.PlayerData.carDataList_.Find(c => c.carName_ == carDefaultData.cCarName);
         // 레벨이 10까지 업그레이드 가능 1보다 적은 레벨은 없음
         if (cardt.carLV_ < Defines.CAR_MAX_LEVEL)
         {

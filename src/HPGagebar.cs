@@ -42,8 +42,7 @@ public class HPGagebar : MonoBehaviour
                 imgHP_[i].gameObject.SetActive(true);
                 
                 // Image Color Change
-                Color tempColor = imgHP_[i].color;
-                tempColor = staticColor_[0];
+                Color tempColor = staticColor_[0];
 
                 // HP State Ratio
                 if (_percent <= 30f)

@@ -71,9 +71,9 @@ public class RandomBulletSystem : MonoBehaviour
 
     }
 
-    public void BulletSystemUpdate(Vector3 charPos_)
+    public void BulletSystemUpdate(Vector3 _charPos)
     {
-        if (IsVisibleObject(charPos_.z))
+        if (IsVisibleObject(_charPos.z))
         {
             BlockObject noUseObj = launchVehicleList_.Find(delegate (BlockObject obj)
             {
@@ -96,7 +96,7 @@ public class RandomBulletSystem : MonoBehaviour
 
                 // A result of 1 marks a lower road segment at the spawn point, so the block drops
                 // to that height.
-                int nCheckValue = TerrainManager.instance_.TerrainObjectYAxis(charPos_.z + 60.0f);
+                int nCheckValue = TerrainManager.instance_.TerrainObjectYAxis(_charPos.z + 60.0f);
 
                 float fYAxis = 1.0f;
                 if (nCheckValue == 1)
@@ -112,7 +112,7 @@ public class RandomBulletSystem : MonoBehaviour
                 
                 // Base speed 0.15 plus up to 0.05, and on about 29 percent of spawns an extra 0.05
                 // to 0.1.
-                noUseObj.VisibleBlock(new Vector3(fPos, fYAxis, charPos_.z + 60.0f), Random.Range((defaultSpeed_ + fAddSpeed), defaultSpeed_ + randomSpeed_ + fAddSpeed));
+                noUseObj.VisibleBlock(new Vector3(fPos, fYAxis, _charPos.z + 60.0f), Random.Range((defaultSpeed_ + fAddSpeed), defaultSpeed_ + randomSpeed_ + fAddSpeed));
                 visibleObjList_.Add(noUseObj);
             }
         }
@@ -121,7 +121,7 @@ public class RandomBulletSystem : MonoBehaviour
         {
             // Blocks behind the player by 3 or fallen below -5.5 return to the pool; the rest still
             // move this frame.
-            if (visibleObjList_[i].transform.localPosition.z < charPos_.z - 3 || visibleObjList_[i].transform.localPosition.y < -5.5f)
+            if (visibleObjList_[i].transform.localPosition.z < _charPos.z - 3 || visibleObjList_[i].transform.localPosition.y < -5.5f)
             {
                 visibleObjList_[i].transform.localPosition = Vector3.zero;
                 visibleObjList_[i].gameObject.SetActive(false);

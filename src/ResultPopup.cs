@@ -220,7 +220,7 @@ public class ResultPopup : MonoBehaviour
                 if (GameManager.instance_.PlayerData.carDataList_[i].carName_ == carDT.carName_)
                 {
                     isLvUp = GameManager.instance_.PlayerData.CarLevelUp(carDT.carName_);
-                    GameUIManager.instance_.UpdateLoobyUI();
+                    GameUIManager.instance_.UpdateLobbyUI();
                     break;
                 }
             }

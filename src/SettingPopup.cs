@@ -48,8 +48,8 @@ public class SettingPopup : MonoBehaviour
         }
         //-------controller group---------------
 
-        pinText_.text = string.Format("PIN : " + TORREREN_Helper.Instance.PP_GuestID);
-        appVersion_.text = string.Format("VERSION : " + Application.version);
+        pinText_.text = "PIN : " + TORREREN_Helper.Instance.PP_GuestID;
+        appVersion_.text = "VERSION : " + Application.version;
     }
 
     //use option on SettingPopup

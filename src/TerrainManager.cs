@@ -232,7 +232,7 @@ public class TerrainManager : MonoBehaviour
 
             _zeroBeatTypeMany = false;
 
-            // Decides which item type acts as the magnet type in initDicObject, by whether beat
+            // Decides which item type gives double health in initDicObject, by whether beat
             // type 0 outnumbers type 1.
             if(stageData_.NodeInfos.FindAll(delegate(BeatDetect.StageNodeData.NodeInfo obj)
             {
@@ -363,18 +363,18 @@ public class TerrainManager : MonoBehaviour
     {
         // Reuses the first idle pooled item, creating a new one only when every one is in use.
         List<TerrainObject> item = dicObjectItem_[(int)_eAttribute];
-        bool magenetType = false;
+        bool hpDouble = false;
 
         if (_zeroBeatTypeMany)
         {
             if(_eAttribute == TerrainObject.TerrainAttribute.BOOSTITEM_2)
             {
-                magenetType = true;
+                hpDouble = true;
             }
         }
         else if((int)_eAttribute == (int)TerrainObject.TerrainAttribute.BOOSTITEM)
         {
-            magenetType = true;
+            hpDouble = true;
         }
 
 
@@ -383,14 +383,14 @@ public class TerrainManager : MonoBehaviour
             TerrainObject obj = item[i];
             if (!obj.IsUse)
             {
-                obj.VisibleObject(_pos, magenetType);
+                obj.VisibleObject(_pos, hpDouble);
                 return;
             }
         }
 
         TerrainObject newObj = CreatePositionObject(itemObj_[(int)_eAttribute], itemParent_.transform, Vector3.zero).GetComponent<TerrainObject>();
         newObj.InitObject();
-        newObj.VisibleObject(_pos, magenetType);
+        newObj.VisibleObject(_pos, hpDouble);
         item.Add(newObj);
     }
 
@@ -443,7 +443,7 @@ public class TerrainManager : MonoBehaviour
 
     private void UpdateItem()
     {
-        UpdateObejctList(visiblePosition_, TerrainObject.TerrainAttribute.BOOSTITEM);
+        UpdateObjectList(visiblePosition_, TerrainObject.TerrainAttribute.BOOSTITEM);
 
         disableDicObject(TerrainObject.TerrainAttribute.BOOSTITEM, currentDistance_);
         disableDicObject(TerrainObject.TerrainAttribute.BOOSTITEM_2, currentDistance_);
@@ -494,7 +494,7 @@ public class TerrainManager : MonoBehaviour
         return false;
     }
 
-    private void UpdateObejctList(List<NOTEDATA> _visibleList, TerrainObject.TerrainAttribute _eType)
+    private void UpdateObjectList(List<NOTEDATA> _visibleList, TerrainObject.TerrainAttribute _eType)
     {
         int nVanishObjectIndex = 0;
 
@@ -502,14 +502,14 @@ public class TerrainManager : MonoBehaviour
         for (int i = 0; i < _visibleList.Count; ++i)
         {
 
-            float rvalue = _visibleList[i].position_ + GameManager.instance_.AddPlayDistance;
+            float fNotePos = _visibleList[i].position_ + GameManager.instance_.AddPlayDistance;
             // Notes are spawned 75 ahead; the list is time ordered, so the first far note ends the
             // scan and processed entries are removed.
-            if (rvalue < currentDistance_ + 75)
+            if (fNotePos < currentDistance_ + 75)
             {
-                int nfault = TerrainObjectYAxis(rvalue);
+                int nRoadAttribute = TerrainObjectYAxis(fNotePos);
                 // Notes that land in a gap between blocks are discarded.
-                if (nfault == -1)
+                if (nRoadAttribute == -1)
                 {
                     nVanishObjectIndex++;
                     continue;
@@ -518,10 +518,10 @@ public class TerrainManager : MonoBehaviour
                 int nVisibleLine = _visibleList[i].currentline_;
                 float fVisiblePosY = 0;
 
-                if (nfault == 1)
+                if (nRoadAttribute == 1)
                 {
                     fVisiblePosY = Defines.ROAD_BOTTOM_POSITION;
-                    if (ObjectLineFixed(rvalue, nVisibleLine))
+                    if (ObjectLineFixed(fNotePos, nVisibleLine))
                     {
                         nVisibleLine = 0;
                     }
@@ -529,11 +529,11 @@ public class TerrainManager : MonoBehaviour
 
                 if (_visibleList[i].line_ == 0)
                 {
-                    initDicObject(TerrainObject.TerrainAttribute.BOOSTITEM_2, new Vector3(nVisibleLine * 1.6f, fVisiblePosY, rvalue));
+                    initDicObject(TerrainObject.TerrainAttribute.BOOSTITEM_2, new Vector3(nVisibleLine * 1.6f, fVisiblePosY, fNotePos));
                 }
                 else
                 {
-                    initDicObject(_eType, new Vector3(nVisibleLine * 1.6f, fVisiblePosY, rvalue));
+                    initDicObject(_eType, new Vector3(nVisibleLine * 1.6f, fVisiblePosY, fNotePos));
                 }
                 nVanishObjectIndex++;
             }

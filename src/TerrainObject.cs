@@ -69,7 +69,7 @@ public class TerrainObject : MonoBehaviour
         this.transform.localPosition = _pos;
         this.gameObject.SetActive(true);
         objEffect_.SetActive(false);
-        // Health drained on pickup grows with the note count: 50 notes give 1.0, or 2.0 when
+        // Health gained on pickup grows with the note count: 50 notes give 1.0, or 2.0 when
         // doubled.
         hpValue_ = TerrainManager.instance_.NoteCount * 0.02f;
 

@@ -18,19 +18,19 @@ public class UpgradePopup : MonoBehaviour
     Transform upgradePoint_;// 업그레이드 포인트 위치
 
     PlayerData playerData_; // 플레이어 데이터
-    XMLNeonRacingCarDataDataSetEntity carDefulatData_;   // 선택한 차 데이터 테이블 구조체
+    XMLNeonRacingCarDataDataSetEntity carDefaultData_;   // 선택한 차 데이터 테이블 구조체
     GameData.CAR_DATA carData_;                 // 선택한 차 데이터 유저 데이터 구조체
 
     // 업그레이드 창을 열었을 때 업데이트
     public void UpdateUpgrade()
     {
         playerData_ = GameManager.instance_.PlayerData;
-        carDefulatData_ = GameManager.instance_.GetSelectCarData;
-        carData_ = GameManager.instance_.PlayerData.carDataList_.Find(c => c.carName_ == carDefulatData_.cCarName);
-        int imageBasePower = (int)double.Parse(carDefulatData_.cDefaultHP);
-        int imageUpgradePower = (int)double.Parse(carDefulatData_.cUpgradeHP);
-        baseText_.text = (imageBasePower + (carData_.carLV_ - 1) * imageUpgradePower).ToString();
-        upgradeText_.text = (imageBasePower + carData_.carLV_ * imageUpgradePower).ToString();
+        carDefaultData_ = GameManager.instance_.GetSelectCarData;
+        carData_ = GameManager.instance_.PlayerData.carDataList_.Find(c => c.carName_ == carDefaultData_.cCarName);
+        int basePower = (int)double.Parse(carDefaultData_.cDefaultHP);
+        int upgradePower = (int)double.Parse(carDefaultData_.cUpgradeHP);
+        baseText_.text = (basePower + (carData_.carLV_ - 1) * upgradePower).ToString();
+        upgradeText_.text = (basePower + carData_.carLV_ * upgradePower).ToString();
         UpgradePointText_.text = GameManager.instance_.UpgradeCost(carData_.carLV_).ToString();
 
         // 업그레이드 테스트에 따라 위치 조정
@@ -48,19 +48,19 @@ public class UpgradePopup : MonoBehaviour
     {
         if(playerData_.currentPoint_ >= GameManager.instance_.UpgradeCost(carData_.carLV_))
         {
-            bool check = false;
+            bool isLvUp = false;
             playerData_.currentPoint_ -= GameManager.instance_.UpgradeCost(carData_.carLV_);
             for (int i = 0; i < GameManager.instance_.PlayerData.carDataList_.Count; ++i)
             {
                 if (GameManager.instance_.PlayerData.carDataList_[i].carName_ == carData_.carName_)
                 {
-                    check = GameManager.instance_.PlayerData.CarLevelUp(carData_.carName_);
-                    GameUIManager.instance_.UpdateLoobyUI();
+                    isLvUp = GameManager.instance_.PlayerData.CarLevelUp(carData_.carName_);
+                    GameUIManager.instance_.UpdateLobbyUI();
                     break;
                 }
             }
             // 차량 레벨 업 하였을 경우
-            if (check)
+            if (isLvUp)
             {
                 // 차량 데이터 저장하고
                 GameManager.instance_.SavePlayerData();

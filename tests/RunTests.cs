@@ -348,16 +348,16 @@ namespace Tests
         {
             var w = Run();
             World.Game.CharacterHPDrop(10f);
-            Car.CharcaterUpdate();
+            Car.CharacterUpdate();
             Assert.Equal(new Vector2(100f, 0f), new Vector2(Car.HitPoint, Car.AddHitPoint));
 
             World.Game.CharacterHPDrop(-10f);
             Assert.Equal(new Vector2(100f, -10f), new Vector2(Car.HitPoint, Car.AddHitPoint));
-            Car.CharcaterUpdate();
+            Car.CharacterUpdate();
             Assert.Equal(new Vector2(100f - 10f / 60, -10f + 10f / 60), new Vector2(Car.HitPoint, Car.AddHitPoint));
             for (int i = 0; i < 600; i++)
             {
-                Car.CharcaterUpdate();
+                Car.CharacterUpdate();
             }
             Assert.Equal(90f, Car.HitPoint, 0.01f);
             Assert.DoesNotContain("Zero", w.Log);
