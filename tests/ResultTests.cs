@@ -104,7 +104,7 @@ namespace Tests
             Assert.Equal(1f, music.volume);
         }
 
-        [Theory] // Rule: one second after the result, review first, else more-games, else interstitial, by play count.
+        [Theory] // One second after the result, review first, else more-games, else interstitial, by play count.
         [InlineData(2, 2, 2, false, false, "review")]
         [InlineData(2, 2, 2, true, false, "moregame")]
         [InlineData(3, 0, 2, false, false, "inter")]

@@ -318,7 +318,7 @@ namespace Tests
 
         // Lanes -1..1 only; the car slides at its speed and snaps to 1.7 × lane; a move is ignored while one runs.
         [Fact]
-        public void Rule_LaneLimitsAndMotion()
+        public void LaneLimitsAndMotion()
         {
             var w = Run();
             Car.CarMove(true);
@@ -344,7 +344,7 @@ namespace Tests
 
         // A change is pending and moves in by deltaTime × |pending| a frame; at maximum HP it is dropped; 0 ends the run.
         [Fact]
-        public void Rule_HPPendingAndBounds()
+        public void HPPendingAndBounds()
         {
             var w = Run();
             World.Game.CharacterHPDrop(10f);
@@ -370,7 +370,7 @@ namespace Tests
 
         // Beats under 0.1 s after the previous raw beat are dropped (1.05, 1.12, 1.59).
         [Fact]
-        public void Rule_NoteSpacing()
+        public void NoteSpacing()
         {
             var w = new World().Lobby();
             var songs = new[] { "NeonPulse", "MidnightGrid" }.Select(n => Resources.Load<StageNodeData>("NoteData/" + n)).ToArray();
@@ -396,7 +396,7 @@ namespace Tests
 
         // 0 on an upper road, 1 on a lower one, -1 in a gap and within 3 of a road's ends.
         [Fact]
-        public void Rule_RoadHeightAndGaps()
+        public void RoadHeightAndGaps()
         {
             new World().Lobby();
             TerrainManager t = TerrainManager.instance_;
@@ -410,7 +410,7 @@ namespace Tests
 
         // From lane -1 the magnet pulls the note in lane 0, not those in its own lane or the opposite outer lane.
         [Fact]
-        public void Rule_MagnetLanes()
+        public void MagnetLanes()
         {
             var w = Run();
             Car.CarMove(true);
@@ -427,7 +427,7 @@ namespace Tests
 
         // A reset after 10 combo or more adds 14 % of it to the score; each 50 combo switches the magnet on for 3.5 s.
         [Fact]
-        public void Rule_ComboBonusAndMagnet()
+        public void ComboBonusAndMagnet()
         {
             var w = new World().Lobby();
             GameUIManager ui = World.Ui;
@@ -463,7 +463,7 @@ namespace Tests
 
         // Spawns 40 to 60 apart at first; every 500 units the spacing shrinks by 3 to 7, not under 10.
         [Fact]
-        public void Rule_ObstacleSpacingByStage()
+        public void ObstacleSpacingByStage()
         {
             new World().Lobby();
             var rbs = World.Find<RandomBulletSystem>();

@@ -234,7 +234,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Rule_UpgradeCostByLevelAndLevelCap()
+        public void UpgradeCostByLevelAndLevelCap()
         {
             new World().Lobby();
             Assert.Equal(0, World.Game.UpgradeCost(10));
