@@ -267,7 +267,7 @@ public class TerrainManager : MonoBehaviour
                 RandomLine();
                 data.currentline_ = currentVisibleLine_;
                 // Note z is time times character velocity, e.g. 2 s at 10 gives 20.
-                data.position_ = (float)(NodeData.Time * GameManager.instance_.CharVelocity);
+                data.position_ = NodeData.Time * GameManager.instance_.CharVelocity;
                 visiblePosition_.Add(data);
                 visibleOriginPosition_.Add(data);
                 ++i;
@@ -372,7 +372,7 @@ public class TerrainManager : MonoBehaviour
                 hpDouble = true;
             }
         }
-        else if((int)_eAttribute == (int)TerrainObject.TerrainAttribute.BOOSTITEM)
+        else if(_eAttribute == TerrainObject.TerrainAttribute.BOOSTITEM)
         {
             hpDouble = true;
         }
